@@ -217,6 +217,7 @@ public class Challenge : MonoBehaviour {
 		
 	public void LoadMainMenu(){
 		Time.timeScale = 1;
+		MultiplayerAsyncChallenge.isMultiplayerChallenge = false;
 		SceneManager.LoadScene(0);
 	}
 }

@@ -106,22 +106,22 @@ public class ChallengesPanel : MonoBehaviour {
 		if (button == null) 
 		{
 			GameController.sceneToPlay = "challenge_01";
-			ChallengeBreakingBottles ();
+			ChallengeHitTheTargets ();
 		}
 		else if (button.name == "challenge_01") 
 		{
 			GameController.sceneToPlay = button.name;
-			ChallengeBreakingBottles ();
+			ChallengeHitTheTargets ();
 		} 
 		else if (button.name == "challenge_02") 
 		{
 			GameController.sceneToPlay = button.name;
-			ChallengeHitTheTargets ();
+			ChallengeInfiniteDesert ();
 		} 
 		else if (button.name == "challenge_03") 
 		{
 			GameController.sceneToPlay = button.name;
-			ChallengeInfiniteDesert ();
+			ChallengeBreakingBottles ();
 		}
 	}
 }

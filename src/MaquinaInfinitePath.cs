@@ -58,7 +58,7 @@ public class MaquinaInfinitePath : MonoBehaviour {
 		// seconds and advances the player.
 		float DistanceBonus = distance / 4;
 
-		targetInformar.SendMessage("RecibirPuntaje", puntos + DistanceBonus);
+		targetInformar.SendMessage("RecibirPuntaje", puntos + Mathf.RoundToInt(DistanceBonus));
 		targetInformar.SendMessage("AumentarTiempo", 5);
 		playerMovement.IrHaciaSiguienteDestino();
 	}

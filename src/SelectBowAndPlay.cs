@@ -99,9 +99,9 @@ public class SelectBowAndPlay : MonoBehaviour {
 			uiBowName.text = bowSelected.Nombre;
 			// Bars assume maxima of 60 for power and 10 for stability and reload; a power of 60 or
 			// more fills the bar.
-			powerBar.fillAmount = bowSelected.BasePower / 60;
-			stabilityBar.fillAmount = bowSelected.BaseStability / 10;
-			reloadBar.fillAmount = bowSelected.BaseReloading / 10;
+			powerBar.fillAmount = bowSelected.BasePower / 60f;
+			stabilityBar.fillAmount = bowSelected.BaseStability / 10f;
+			reloadBar.fillAmount = bowSelected.BaseReloading / 10f;
 
 		} else {
 			SiguienteArco ();

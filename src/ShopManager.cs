@@ -140,9 +140,9 @@ public class ShopManager : MonoBehaviour {
 		uiDescription.text = b.Description;
 		// Power is measured against 60, and stability and reload against 10. fillAmount clamps to
 		// 0..1, so values past the scale show a full bar.
-		powerBar.fillAmount = b.BasePower/60;
-		stabilityBar.fillAmount = b.BaseStability/10;
-		reloadBar.fillAmount = b.BaseReloading/10;
+		powerBar.fillAmount = b.BasePower/60f;
+		stabilityBar.fillAmount = b.BaseStability/10f;
+		reloadBar.fillAmount = b.BaseReloading/10f;
 		//required stats
 		if (RequisitosValidos(b.RequiredStats)){
 			uiRequiredPanel.SetActive(false);

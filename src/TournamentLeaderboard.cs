@@ -104,9 +104,9 @@ public class TournamentLeaderboard : MonoBehaviour
 									thisUserScore = score;
 									thisUserRank = rank.ToString();
 									
-									// Ranks 1, 2 and 3 all unlock the same Trophy_1 and save both
-									// locally and to the server, on every load while the rank
-									// holds.
+									// Ranks 1, 2 and 3 unlock Trophy_1, Trophy_2 and Trophy_3 and
+									// save both locally and to the server, on every load while the
+									// rank holds.
 									if(rank == 1)
 									{
 										Player.instance.Trophy_1 = "unlocked";
@@ -116,14 +116,14 @@ public class TournamentLeaderboard : MonoBehaviour
 									
 									if(rank == 2)
 									{
-										Player.instance.Trophy_1 = "unlocked";
+										Player.instance.Trophy_2 = "unlocked";
 										Profiles.SaveProfiles();
 										GameSparksManager.SaveProgressionData();
 									}
 									
 									if(rank == 3)
 									{
-										Player.instance.Trophy_1 = "unlocked";
+										Player.instance.Trophy_3 = "unlocked";
 										Profiles.SaveProfiles();
 										GameSparksManager.SaveProgressionData();
 									}

@@ -1,0 +1,45 @@
+using UnityEngine;
+using System.Linq;
+using GameSparks.Api.Responses;
+
+public partial class MultiplayerChallengesRunning {
+
+	public void GetChallengesRunning()
+	{
+		// Las filas viejas se borran antes del pedido, como en MPReceivedPanel.
+		for(int i = 0; i<runningGames.Count;i++)
+		{
+			Destroy(runningGames[i].gameObject);
+		}
+		runningGames.Clear();
+
+		new GameSparks.Api.Requests.ListChallengeRequest ()
+			.SetShortCode ("AMT_ASYNC_CHALLENGE")
+				.SetState ("RUNNING")
+					.SetEntryCount (50)
+						.Send (delegate(ListChallengeResponse response) {
+							foreach(ListChallengeResponse._Challenge _challenge in response.ChallengeInstances) {
+								RectTransform newGameObject = Instantiate(runningPrefab);
+
+								newGameObject.transform.SetParent(containerRunning);
+								newGameObject.anchoredPosition3D = new Vector3(0,0,0);
+								newGameObject.localScale = new Vector3(1,1,1);
+
+								ChallengeRunningEntry entry = newGameObject.GetComponent<ChallengeRunningEntry>();
+								entry.challengeId = _challenge.ChallengeId;
+								entry.challengerId = _challenge.Challenger.Id;
+								// jugador 1 = el que desafia, jugador 2 = el desafiado
+								entry.playerNames.Add(_challenge.Challenger.Name);
+								entry.playerIds.Add(_challenge.Challenger.Id);
+								foreach(var desafiado in _challenge.Challenged)
+								{
+									entry.playerNames.Add(desafiado.Name);
+									entry.playerIds.Add(desafiado.Id);
+								}
+								// El desafiante juega primero y deja player1Score; despues le toca al desafiado.
+								entry.turnStatus = _challenge.ScriptData.ContainsKey("player1Score") ? entry.playerIds.Last() : entry.challengerId;
+								runningGames.Add (newGameObject);
+							}
+						});
+	}
+}

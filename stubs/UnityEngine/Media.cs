@@ -1,0 +1,99 @@
+// Stand-in for the Unity engine's media and scene components (Texture2D, Sprite, TextAsset, AudioClip, AudioSource,
+// AudioListener, Camera, TrailRenderer); not the engine. They hold their values; no sound is played and nothing is drawn.
+namespace UnityEngine
+{
+    public class Texture : Object
+    {
+        public virtual int width { get; set; }
+        public virtual int height { get; set; }
+    }
+
+    public class Texture2D : Texture
+    {
+        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+    }
+
+    public class Sprite : Object
+    {
+        public Texture2D texture { get; private set; }
+        public Rect rect { get; private set; }
+        public Vector2 pivot { get; private set; }
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) =>
+            new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), name = texture?.name ?? "" };
+    }
+
+    public class TextAsset : Object
+    {
+        public TextAsset() : this("") { }
+        public TextAsset(string text) { this.text = text; }
+        public string text { get; private set; }
+        public byte[] bytes => System.Text.Encoding.UTF8.GetBytes(text);
+        public override string ToString() => text;
+    }
+
+    public class AudioClip : Object
+    {
+        public AudioClip() { }
+        public AudioClip(string name) { this.name = name; }
+    }
+
+    public class AudioSource : Behaviour
+    {
+        public AudioClip clip;
+        public float volume = 1f, pitch = 1f, panStereo;
+        public bool loop, mute, playOnAwake = true;
+        bool playing;
+        /// <summary>True from Play until Stop or Pause (clips have no length here).</summary>
+        public bool isPlaying => playing;
+
+        public void Play()
+        {
+            if (!isActiveAndEnabled) { Debug.Log("AudioSource: can not play a disabled audio source"); return; }
+            if (clip == null) return;
+            playing = true;
+            Debug.Log("AudioSource: play " + clip.name);
+        }
+
+        public void PlayOneShot(AudioClip c) => PlayOneShot(c, 1f);
+        public void PlayOneShot(AudioClip c, float volumeScale)
+        {
+            if (c == null) { Debug.Log("AudioSource: PlayOneShot was called with a null AudioClip"); return; }
+            if (!isActiveAndEnabled) { Debug.Log("AudioSource: can not play a disabled audio source"); return; }
+            Debug.Log("AudioSource: play " + c.name);
+        }
+
+        public void Stop() => playing = false;
+        public void Pause() => playing = false;
+        public void UnPause() { if (clip != null) playing = true; }
+    }
+
+    public class AudioListener : Behaviour { }
+
+    public class Camera : Behaviour
+    {
+        public float fieldOfView = 60f;
+        public float depth;
+
+        /// <summary>The first enabled camera on an active object tagged "MainCamera", or null.</summary>
+        public static Camera main
+        {
+            get
+            {
+                foreach (var c in FindObjectsOfType<Camera>())
+                    if (c.isActiveAndEnabled && c.CompareTag("MainCamera")) return c;
+                return null;
+            }
+        }
+    }
+
+    public class Renderer : Component
+    {
+        public bool enabled = true;
+    }
+
+    public class TrailRenderer : Renderer
+    {
+        public float time = 5f;
+        public void Clear() { }
+    }
+}

@@ -1,0 +1,121 @@
+// Stand-in for the Unity engine's platform services (Application, Screen, SystemInfo, PlayerPrefs, Resources, Gyroscope); not the engine.
+// Settings come from environment variables read at each use: GAME_DATA_PATH, GAME_LANGUAGE, GAME_DEVICE_ID.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text.Json;
+
+namespace UnityEngine
+{
+    public static class Application
+    {
+        /// <summary>GAME_DATA_PATH, default &lt;current dir&gt;/data; created if missing.</summary>
+        public static string persistentDataPath
+        {
+            get
+            {
+                string p = Environment.GetEnvironmentVariable("GAME_DATA_PATH");
+                if (string.IsNullOrEmpty(p)) p = Path.Combine(Directory.GetCurrentDirectory(), "data");
+                Directory.CreateDirectory(p);
+                return p;
+            }
+        }
+        public static string version => "1.0";
+        /// <summary>GAME_LANGUAGE (a SystemLanguage name, e.g. English, Spanish, Portuguese), default English.</summary>
+        public static SystemLanguage systemLanguage
+        {
+            get
+            {
+                string s = Environment.GetEnvironmentVariable("GAME_LANGUAGE")?.Trim();
+                return !string.IsNullOrEmpty(s) && char.IsLetter(s[0]) && Enum.TryParse(s, true, out SystemLanguage l) ? l : SystemLanguage.English;
+            }
+        }
+        public static void OpenURL(string url) => Debug.Log("Application.OpenURL: " + url);
+        public static void Quit() => Debug.Log("Application.Quit");
+    }
+
+    public static class Screen
+    {
+        public static int width => 1080;
+        public static int height => 1920;
+    }
+
+    public static class SystemInfo
+    {
+        public static bool supportsGyroscope => false;
+        /// <summary>GAME_DEVICE_ID, default device-1.</summary>
+        public static string deviceUniqueIdentifier
+        {
+            get { string d = Environment.GetEnvironmentVariable("GAME_DEVICE_ID"); return string.IsNullOrEmpty(d) ? "device-1" : d; }
+        }
+    }
+
+    /// <summary>Device gyroscope; holds the values the host sets (nothing by default).</summary>
+    public class Gyroscope
+    {
+        public bool enabled;
+        public Quaternion attitude = Quaternion.identity;
+        public Vector3 rotationRate, rotationRateUnbiased, gravity, userAcceleration;
+        public float updateInterval = 0.1f;
+    }
+
+    /// <summary>Key/value store kept in memory and written to &lt;persistentDataPath&gt;/playerprefs.json on every change.</summary>
+    public static class PlayerPrefs
+    {
+        static Dictionary<string, JsonElement> data;
+        static string loadedFrom;
+
+        public static void ResetStandIn() { data = null; loadedFrom = null; }
+
+        static string FilePath => Path.Combine(Application.persistentDataPath, "playerprefs.json");
+
+        static Dictionary<string, JsonElement> Data
+        {
+            get
+            {
+                string f = FilePath;
+                if (data == null || loadedFrom != f)
+                {
+                    data = File.Exists(f) ? JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(File.ReadAllText(f)) ?? new Dictionary<string, JsonElement>() : new Dictionary<string, JsonElement>();
+                    loadedFrom = f;
+                }
+                return data;
+            }
+        }
+
+        static void Set(string key, object v) { Data[key] = JsonSerializer.SerializeToElement(v); Save(); }
+        static bool TryGet(string key, JsonValueKind kind, out JsonElement e) => Data.TryGetValue(key, out e) && e.ValueKind == kind;
+
+        // ints are stored as JSON integers, floats as {"f": value}, strings as JSON strings
+        public static void SetInt(string key, int value) => Set(key, value);
+        public static void SetFloat(string key, float value) => Set(key, new Dictionary<string, float> { { "f", value } });
+        public static void SetString(string key, string value) => Set(key, value ?? "");
+        public static int GetInt(string key, int defaultValue = 0) => TryGet(key, JsonValueKind.Number, out var e) ? e.GetInt32() : defaultValue;
+        public static float GetFloat(string key, float defaultValue = 0f) =>
+            TryGet(key, JsonValueKind.Object, out var e) && e.TryGetProperty("f", out var f) ? f.GetSingle() : defaultValue;
+        public static string GetString(string key, string defaultValue = "") => TryGet(key, JsonValueKind.String, out var e) ? e.GetString() : defaultValue;
+        public static bool HasKey(string key) => Data.ContainsKey(key);
+        public static void DeleteKey(string key) { if (Data.Remove(key)) Save(); }
+        public static void DeleteAll() { Data.Clear(); Save(); }
+        public static void Save() => File.WriteAllText(FilePath, JsonSerializer.Serialize(Data));
+    }
+
+    public static class Resources
+    {
+        static readonly string[] exts = { ".xml", ".txt", ".json", ".bytes", ".csv" };
+
+        /// <summary>Loads a TextAsset from &lt;app dir&gt;/Resources/&lt;path&gt;.&lt;xml|txt|json|bytes|csv&gt;; null if missing.</summary>
+        public static Object Load(string path) => Load(path, typeof(Object));
+        public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
+        public static Object Load(string path, Type type)
+        {
+            if (!type.IsAssignableFrom(typeof(TextAsset))) return null;
+            foreach (var ext in exts)
+            {
+                string f = Path.Combine(AppContext.BaseDirectory, "Resources", path + ext);
+                if (File.Exists(f)) return new TextAsset(File.ReadAllText(f)) { name = Path.GetFileName(path) };
+            }
+            return null;
+        }
+    }
+}
