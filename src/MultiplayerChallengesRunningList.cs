@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Linq;
 using GameSparks.Api.Responses;
 
 public partial class MultiplayerChallengesRunning {
@@ -36,8 +35,7 @@ public partial class MultiplayerChallengesRunning {
 									entry.playerNames.Add(desafiado.Name);
 									entry.playerIds.Add(desafiado.Id);
 								}
-								// El desafiante juega primero y deja player1Score; despues le toca al desafiado.
-								entry.turnStatus = _challenge.ScriptData.ContainsKey("player1Score") ? entry.playerIds.Last() : entry.challengerId;
+								entry.turnStatus = _challenge.NextPlayer; // id del jugador al que le toca
 								runningGames.Add (newGameObject);
 							}
 						});

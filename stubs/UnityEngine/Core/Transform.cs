@@ -125,6 +125,7 @@ namespace UnityEngine
     {
         public Vector2 sizeDelta = new Vector2(100, 100);
         public Vector2 anchoredPosition, anchorMin, anchorMax, pivot = new Vector2(0.5f, 0.5f);
+        public Vector3 anchoredPosition3D;
         public Rect rect { get { return new Rect(-sizeDelta.x * pivot.x, -sizeDelta.y * pivot.y, sizeDelta.x, sizeDelta.y); } }
     }
 }

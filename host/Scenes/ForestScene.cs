@@ -1,0 +1,7 @@
+namespace Host
+{
+    public static class ForestScene
+    {
+        public static void Build() { }
+    }
+}

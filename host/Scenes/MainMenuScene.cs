@@ -1,0 +1,7 @@
+namespace Host
+{
+    public static class MainMenuScene
+    {
+        public static void Build() { }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Host
+{
+    public static class PracticeScenes
+    {
+        public static void BuildPractice01() { }
+        public static void BuildPractice02() { }
+    }
+}

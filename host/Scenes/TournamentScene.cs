@@ -1,0 +1,7 @@
+namespace Host
+{
+    public static class TournamentScene
+    {
+        public static void Build() { }
+    }
+}
