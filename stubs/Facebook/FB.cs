@@ -38,8 +38,8 @@ namespace Facebook.Unity
 
         public static void Init(InitDelegate onInitComplete = null, HideUnityDelegate onHideUnity = null, string authResponse = null)
         {
-            IsInitialized = true;
-            onInitComplete?.Invoke();
+            // The SDK finishes initialising after the call returns (later in the frame), as on a device.
+            UnityEngine.Engine.AddTimed(null, 0f, () => { IsInitialized = true; onInitComplete?.Invoke(); });
         }
 
         public static void ActivateApp() => UnityEngine.Debug.Log("Facebook: app activated");

@@ -83,7 +83,8 @@ namespace UnityEngine
         }
         static void Collect<T>(GameObject g, bool inactive, List<T> list)
         {
-            if (!inactive && !g.ActiveChain) return;
+            // An object marked by Destroy keeps its components until the frame ends.
+            if (!inactive) for (var t = g.tr; t != null; t = t.parentT) if (!t.go.active || t.go.destroyed) return;
             foreach (var c in g.components) if (c is T t && !c.destroyed) list.Add(t);
             foreach (var ch in g.tr.children.ToArray()) Collect(ch.go, inactive, list);
         }
