@@ -33,6 +33,8 @@ public class PracticeTests
         Assert.False(run.Active("PanelTutorial"));
         Assert.Equal("14", run.Text("Canvas/FlechasValue"));
         Assert.Equal("10", run.Text("Canvas/PuntoFX"));
+        // Tension_V -1 draws fully: the arrow left towards the target (+z).
+        Assert.True(GameObject.Find("flecha_disparada").GetComponent<Rigidbody>().velocity.z > 10);
         for (int i = 1; i < 15; i++) run.Do(Shot(0.05f, 0));
         Assert.Equal("136 / 80", run.Text("Canvas/ScoreValue"));
         Assert.False(run.Active("ModalPanel"));
