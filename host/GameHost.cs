@@ -104,7 +104,14 @@ namespace Host
             var button = FindActive<Button>(name);
             if (button == null) { Print("no active button " + name); return; }
             if (!button.interactable || !button.enabled) { Print("button " + name + " is not interactable"); return; }
-            button.onClick.Invoke();
+            Guarded(name, () => button.onClick.Invoke());
+        }
+
+        /// <summary>An exception in a handler is logged and the game goes on, as in the engine.</summary>
+        static void Guarded(string what, Action action)
+        {
+            try { action(); }
+            catch (Exception ex) { Debug.LogError("Exception in " + what + ": " + ex.GetType().Name + ": " + ex.Message + "\n" + ex.StackTrace); }
         }
 
         static void Drag(string name)
@@ -112,10 +119,10 @@ namespace Host
             var icon = GameObject.Find(name);
             if (icon == null || !dragHandlers.TryGetValue(icon, out var handlers)) { Print("no draggable icon " + name); return; }
             var data = new BaseEventData(icon);
-            handlers.begin(data);
+            Guarded(name, () => handlers.begin(data));
             Input.SetMousePositionStandIn(new Vector3(Screen.width / 2, Screen.height / 2, 0));
             Engine.Step();
-            handlers.end(data);
+            Guarded(name, () => handlers.end(data));
         }
 
         static void Hit(string name, float dx, float dy)

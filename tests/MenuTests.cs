@@ -94,20 +94,20 @@ public class MenuTests
         run.Do("click ButtonShop\nclick CategoryBows/ButtonNext\nclick ButtonBuy\nclick ShopPanel/ButtonClose");
         run.Do("click ButtonChallenges\nclick ButtonPlayChallenge");
         Assert.True(run.Active("SelectGear"));
-        // Issue 7, mend 2: the bars are filled in proportion (AMT Starter: power 20 of 60).
-        Assert.Equal("AMT Starter", run.Text("SelectGear/BowName"));
-        var starter = BowList.Select("amt_starter");
-        Assert.Equal(20 / 60f, Fill("SelectGear/Stats/PowerBar"), 3);
-        Assert.Equal(starter.BaseStability / 10f, Fill("SelectGear/Stats/StabilityBar"), 3);
-        Assert.Equal(starter.BaseReloading / 10f, Fill("SelectGear/Stats/ReloadBar"), 3);
+        // Start looks from index 10 and steps on to the first owned bow after the first slot.
+        // Issue 7, mend 2: the bars are filled in proportion (AMT Escuela: power 25 of 60).
+        Assert.Equal("AMT Escuela", run.Text("SelectGear/BowName"));
+        var bow = BowList.Select("amt_escuela");
+        Assert.Equal(25 / 60f, Fill("SelectGear/Stats/PowerBar"), 3);
+        Assert.Equal(bow.BaseStability / 10f, Fill("SelectGear/Stats/StabilityBar"), 3);
+        Assert.Equal(bow.BaseReloading / 10f, Fill("SelectGear/Stats/ReloadBar"), 3);
         Assert.True(Fill("SelectGear/Stats/StabilityBar") > 0 && Fill("SelectGear/Stats/ReloadBar") > 0);
-        // Only owned bows are offered: next goes to the bought one, then wraps back.
+        // Only owned bows are offered: next skips the unowned ones and wraps to the first.
+        run.Do("click SelectGear/ButtonNext");
+        Assert.Equal("AMT Starter", run.Text("SelectGear/BowName"));
+        Assert.Equal(20 / 60f, Fill("SelectGear/Stats/PowerBar"), 3);
         run.Do("click SelectGear/ButtonNext");
         Assert.Equal("AMT Escuela", run.Text("SelectGear/BowName"));
-        Assert.Equal(25 / 60f, Fill("SelectGear/Stats/PowerBar"), 3);
-        run.Do("click SelectGear/ButtonNext");
-        Assert.Equal("AMT Starter", run.Text("SelectGear/BowName"));
-        run.Do("click SelectGear/ButtonPrevious");
 
         // No gyroscope here: the status shows and the buttons stay the aim.
         Assert.False(run.Active("SelectGear/GyroStatus"));
