@@ -46,6 +46,7 @@ public class ChallengeTests
         int coins = Mathf.RoundToInt(score * multiplier / 4f), exp = Mathf.RoundToInt(score * multiplier / 8f);
         run.Do("wait " + (Clock(run) + 1));
         Assert.Contains("[Challenge] End", run.Log);
+        Assert.True(run.Active("ChallengeManager/Canvas/PanelResultados"), "results panel shown");
         Assert.Equal("+" + coins, run.Text("PanelResultados/CoinsValue"));
         Assert.Equal("+" + exp, run.Text("PanelResultados/ExpValue"));
         Assert.Equal(coins0 + coins, Player.instance.Coins);

@@ -85,7 +85,8 @@ public class TournamentTests
         // Escape pauses with the exit prompt; No resumes.
         run.Do("key Escape");
         Assert.Equal("Want to exit to main menu? You will lose your score.", run.Text("ModalPanel/Question"));
-        Assert.Equal(0, Time.timeScale);
+        var clock = run.Text("UIGamePlay/TimeValue");
+        Assert.Equal(clock, run.Do("wait 1").Text("UIGamePlay/TimeValue"));
         run.Do("click ButtonNo");
         Assert.Equal(1, Time.timeScale);
 

@@ -4,15 +4,16 @@ using static Host.SceneKit;
 namespace Host
 {
     /// <summary>
-    /// The timed challenges: the player, ChallengeManager (Challenge) with its HUD texts, quiver and
-    /// results panels, and the machine each one switches on: targets going up and down
+    /// The timed challenges: wind, the player, ChallengeManager (Challenge) with its HUD texts, quiver
+    /// and results panels, and the machine each one switches on: targets going up and down
     /// (challenge_01), the endless desert path (challenge_02), flying bottles (challenge_03).
+    /// Pausing (Escape) uses the persistent modal panel of the main menu.
     /// </summary>
     public static class ChallengeScenes
     {
         public static void BuildChallenge01()
         {
-            var challenge = Common();
+            var challenge = Common(0.5f);
             var maquina = Node<MaquinaTargetDown>("MaquinaTargetDown");
             maquina.targetsFacil = new[] { Target("TargetFacil", TargetMovible.Dificultades.Facil, new Vector3(-4, 0, 15), maquina, challenge) };
             maquina.targetsMedio = new[] { Target("TargetMedio", TargetMovible.Dificultades.Medio, new Vector3(0, 0, 25), maquina, challenge) };
@@ -24,10 +25,7 @@ namespace Host
         {
             // The path runs back from the machine 5 units a step; the player stands on its second
             // destination, where the machine's Start sends them.
-            var challenge = Common(new Vector3(0, 0, 20));
-            var wind = Node<WindManager>("WindManager");
-            wind.direccion = new Vector3(1, 0, 0);
-            wind.potencia = 0.3f;
+            var challenge = Common(0.2f, new Vector3(0, 0, 20));
             var maquina = Node<MaquinaInfinitePath>("MaquinaInfinitePath");
             maquina.transform.position = new Vector3(0, 0, 25);
             maquina.targetInformar = challenge.gameObject;
@@ -40,7 +38,7 @@ namespace Host
 
         public static void BuildChallenge03()
         {
-            var challenge = Common();
+            var challenge = Common(0.2f);
             var maquina = Node<MaquinaFlyingBottles>("MaquinaFlyingBottles");
             Add<AudioSource>(maquina.gameObject);
             maquina.audioLanzar = Clip("lanzar_botella");
@@ -81,9 +79,15 @@ namespace Host
             return target;
         }
 
-        /// <summary>The player, ChallengeManager with its canvas: HUD, quiver, results panels.</summary>
-        static Challenge Common(Vector3 playerAt = default)
+        /// <summary>
+        /// The wind (as the challenge's rules tell: medium in the valley, low in the desert and the
+        /// mountain), the player, ChallengeManager with its canvas: HUD, quiver, results panels.
+        /// </summary>
+        static Challenge Common(float wind, Vector3 playerAt = default)
         {
+            var windManager = Node<WindManager>("WindManager");
+            windManager.direccion = new Vector3(1, 0, 0);
+            windManager.potencia = wind;
             var rig = PlayerRig.Build();
             rig.Root.transform.position = playerAt;
             var challenge = Node<Challenge>("ChallengeManager");
@@ -100,6 +104,11 @@ namespace Host
             Label("FriendScoreValue", friend);
             Add<Animator>(Label("PointFX", hud).gameObject);
             Add<Animator>(Node("AdviceHighScore", hud));
+
+            // The shoot control turns from green to red as the bow is drawn.
+            var tint = Add<ColorearTensionEnDisparador>(Picture("BotonDisparo", hud).gameObject);
+            tint.joystickButton = tint.GetComponent<UnityEngine.UI.Image>();
+            tint.poco = Color.green; tint.medio = Color.yellow; tint.mucho = Color.red;
 
             var carcaj = Node<CarcajManager>("Carcaj", hud);
             carcaj.contenedor = canvas;

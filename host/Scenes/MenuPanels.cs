@@ -215,6 +215,9 @@ namespace Host
             Board(gc, c, "leaderboard_top_5_friends", 5, false, "leader_title_top_5_friend");
             var mp = Node("Multiplayer", c).transform;
             Translated(Label("Title", mp), "multiplayer");
+            // Closing and opening the section again refreshes its lists (their OnEnable asks the backend).
+            Button("ButtonCloseMultiplayer", mp, () => mp.gameObject.SetActive(false), "X");
+            Button("ButtonMultiplayer", c, () => mp.gameObject.SetActive(true), "Multiplayer");
             Board(gc, mp, "leaderboard_challenge_friend", 50, true, "select_friend_to_challenge");
 
             var received = Add<MPReceivedPanel>(Node("MPReceivedPanel", mp));

@@ -51,6 +51,7 @@ namespace Host
             tm.resultFinalScore = Label("FinalScore", results);
             tm.resultFinalTime = Label("FinalTime", results);
             tm.worldPositionStatus = Label("WorldPositionStatus", results);
+            // Not calculateOnEnable: the manager asks for the board once the score is posted.
             tm.leaderBoard = Node<TournamentLeaderboard>("Leaderboard", results);
             tm.leaderBoard.statusText = Label("StatusText", tm.leaderBoard.transform);
             tm.leaderBoard.entryContainer = Node("Entries", tm.leaderBoard.transform).transform;
@@ -82,6 +83,7 @@ namespace Host
             check.maquinas = machines;
         }
 
+        /// <summary>A collider with a rigidbody, kinematic unless freed (the stand-in has no joints to hold it).</summary>
         static GameObject Body<T>(string name, Transform parent, Vector3 position, bool kinematic = true) where T : Collider
         {
             var go = Node(name, parent);

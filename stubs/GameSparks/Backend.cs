@@ -125,6 +125,7 @@ namespace GameSparks.Core
                     res = S(req, "propertyShortCode") != "USE_TAPPX" ? Error("propertyShortCode", "INVALID")
                         : new JsonObject { ["property"] = new JsonObject { ["tappx_android"] =
                             string.Equals(Environment.GetEnvironmentVariable("GAME_TAPPX"), "true", StringComparison.OrdinalIgnoreCase) } };
+                    Log("property USE_TAPPX " + res["property"].ToJsonString());
                     break;
                 case "LeaderboardDataRequest":
                 case "AroundMeLeaderboardRequest":
