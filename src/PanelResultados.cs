@@ -41,6 +41,11 @@ public class PanelResultados : MonoBehaviour {
 		uiFriendPic.sprite = friendPic;
 	}
 
+	void Start () {
+		// El desafio busca el panel activo en su Awake; se oculta hasta que muestra el resultado.
+		gameObject.SetActive(false);
+	}
+
 	void Update () {
 		// La barra se llena en un segundo desde la experiencia previa hasta la final.
 		if (expMostrada < expFinal) {

@@ -127,7 +127,6 @@ namespace Host
         static void Results(string name, Transform canvas, Challenge challenge, bool mp)
         {
             var panel = Node<PanelResultados>(name, canvas);
-            Add<HiddenUntilShown>(panel.gameObject);
             var t = panel.transform;
             panel.uiOro = Label("CoinsValue", t);
             panel.uiExp = Label("ExpValue", t);
@@ -146,14 +145,5 @@ namespace Host
             }
             Button("BotonMenu", t, challenge.LoadMainMenu, "Main menu");
         }
-    }
-
-    /// <summary>
-    /// A panel the scene holds active (so Challenge's Awake finds it by path) but not shown until
-    /// the game shows it: it hides itself before the first frame.
-    /// </summary>
-    public class HiddenUntilShown : MonoBehaviour
-    {
-        void Start() { gameObject.SetActive(false); }
     }
 }
