@@ -346,7 +346,7 @@ namespace UnityEngine
                 var next = invokes.Where(i => i.at <= Time.time + 1e-5f).OrderBy(i => i.at).FirstOrDefault();
                 if (next == null) return;
                 if (next.repeat > 0) next.at += next.repeat; else invokes.Remove(next);
-                if (next.target != null && next.target.destroyed) { invokes.Remove(next); continue; }
+                if (!ReferenceEquals(next.target, null) && next.target.destroyed) { invokes.Remove(next); continue; }
                 if (next.action != null) next.action();
                 else CallMethod((MonoBehaviour)next.target, next.method, null);
             }
