@@ -11,8 +11,7 @@ namespace GameSparks.Api.Requests
     {
         public DeviceAuthenticationRequest() : base("DeviceAuthenticationRequest")
         {
-            string id = Environment.GetEnvironmentVariable("GAME_DEVICE_ID");
-            request.AddString("deviceId", string.IsNullOrEmpty(id) ? "device-1" : id);
+            request.AddString("deviceId", UnityEngine.SystemInfo.deviceUniqueIdentifier);
             request.AddString("deviceOS", "LINUX");
         }
         public DeviceAuthenticationRequest SetDisplayName(string v) => Set("displayName", v);
