@@ -27,7 +27,7 @@ namespace Host
         {
             Engine.Reset();
             Output.Clear(); dragHandlers.Clear();
-            PlayerPrefs.ResetStandIn(); GS.ResetStandIn(); FB.ResetStandIn();
+            GS.ResetStandIn(); FB.ResetStandIn();
             CrossPlatformInputManager.ResetStandIn(); UnityPurchasing.ResetStandIn();
             Engine.OnFrame += GS.TickStandIn;
             Engine.RegisterScene("main_menu", MainMenuScene.Build);

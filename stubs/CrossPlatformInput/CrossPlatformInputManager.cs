@@ -38,7 +38,6 @@ namespace UnityStandardAssets.CrossPlatformInput
         public static bool GetButtonDown(string name) => buttons.TryGetValue(name, out var b) && b.downFrame == Time.frameCount;
         public static bool GetButtonUp(string name) => buttons.TryGetValue(name, out var b) && b.upFrame == Time.frameCount;
         public static float GetAxis(string name) => axes.TryGetValue(name, out var v) ? v : 0f;
-        public static float GetAxisRaw(string name) => GetAxis(name);
 
         public static void ResetStandIn() { buttons.Clear(); axes.Clear(); }
     }

@@ -10,8 +10,6 @@ namespace GameSparks.Api.Messages
     {
         protected GSMessage(GSData data) { BaseData = data; }
         public GSData BaseData { get; }
-        public string MessageId => BaseData.GetString("messageId");
-        public string Summary => BaseData.GetString("summary");
         public string ChallengeId => BaseData.GetGSData("challenge")?.GetString("challengeId");
         public string JSONString => BaseData.JSON;
 

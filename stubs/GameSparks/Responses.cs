@@ -12,7 +12,6 @@ namespace GameSparks.Api.Responses
         public AuthenticationResponse(GSData data) : base(data) { }
         public string UserId => response.GetString("userId");
         public string DisplayName => response.GetString("displayName");
-        public string AuthToken => response.GetString("authToken");
         public bool? NewPlayer => response.GetBoolean("newPlayer");
     }
 
@@ -59,7 +58,6 @@ namespace GameSparks.Api.Responses
             public string Id => BaseData.GetString("id");
             public string DisplayName => BaseData.GetString("displayName");
             public GSData ExternalIds => BaseData.GetGSData("externalIds");
-            public bool? Online => BaseData.GetBoolean("online");
         }
     }
 
@@ -67,7 +65,6 @@ namespace GameSparks.Api.Responses
     public class LeaderboardDataResponse : GSTypedResponse
     {
         public LeaderboardDataResponse(GSData data) : base(data) { }
-        public string LeaderboardShortCode => response.GetString("leaderboardShortCode");
         public List<_LeaderboardData> Data => (response.GetGSDataList("data") ?? new List<GSData>()).Select(d => new _LeaderboardData(d)).ToList();
 
         public class _LeaderboardData
@@ -106,16 +103,12 @@ namespace GameSparks.Api.Responses
             public GSData BaseData { get; }
             List<_PlayerDetail> Players(string key) => (BaseData.GetGSDataList(key) ?? new List<GSData>()).Select(d => new _PlayerDetail(d)).ToList();
             public string ChallengeId => BaseData.GetString("challengeId");
-            public string ShortCode => BaseData.GetString("shortCode");
-            public string State => BaseData.GetString("state");
-            public string ChallengeMessage => BaseData.GetString("challengeMessage");
             public _PlayerDetail Challenger => new _PlayerDetail(BaseData.GetGSData("challenger") ?? new GSData());
             public List<_PlayerDetail> Challenged => Players("challenged");
             public List<_PlayerDetail> Accepted => Players("accepted");
             public List<_PlayerDetail> Declined => Players("declined");
             /// <summary>The id of the player whose turn it is.</summary>
             public string NextPlayer => BaseData.GetString("nextPlayer");
-            public DateTime? StartDate => BaseData.GetDate("startDate");
             public DateTime? EndDate => BaseData.GetDate("endDate");
             public GSData ScriptData => BaseData.GetGSData("scriptData") ?? new GSData();
         }

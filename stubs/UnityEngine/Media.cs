@@ -64,7 +64,6 @@ namespace UnityEngine
 
         public void Stop() => playing = false;
         public void Pause() => playing = false;
-        public void UnPause() { if (clip != null) playing = true; }
     }
 
     public class AudioListener : Behaviour { }

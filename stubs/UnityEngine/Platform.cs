@@ -54,50 +54,13 @@ namespace UnityEngine
     public class Gyroscope
     {
         public bool enabled;
-        public Quaternion attitude = Quaternion.identity;
-        public Vector3 rotationRate, rotationRateUnbiased, gravity, userAcceleration;
-        public float updateInterval = 0.1f;
+        public Vector3 rotationRateUnbiased;
     }
 
-    /// <summary>Key/value store kept in memory and written to &lt;persistentDataPath&gt;/playerprefs.json on every change.</summary>
+    /// <summary>Player preferences: the game never sets any, it only clears them, so none are kept.</summary>
     public static class PlayerPrefs
     {
-        static Dictionary<string, JsonElement> data;
-        static string loadedFrom;
-
-        public static void ResetStandIn() { data = null; loadedFrom = null; }
-
-        static string FilePath => Path.Combine(Application.persistentDataPath, "playerprefs.json");
-
-        static Dictionary<string, JsonElement> Data
-        {
-            get
-            {
-                string f = FilePath;
-                if (data == null || loadedFrom != f)
-                {
-                    data = File.Exists(f) ? JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(File.ReadAllText(f)) ?? new Dictionary<string, JsonElement>() : new Dictionary<string, JsonElement>();
-                    loadedFrom = f;
-                }
-                return data;
-            }
-        }
-
-        static void Set(string key, object v) { Data[key] = JsonSerializer.SerializeToElement(v); Save(); }
-        static bool TryGet(string key, JsonValueKind kind, out JsonElement e) => Data.TryGetValue(key, out e) && e.ValueKind == kind;
-
-        // ints are stored as JSON integers, floats as {"f": value}, strings as JSON strings
-        public static void SetInt(string key, int value) => Set(key, value);
-        public static void SetFloat(string key, float value) => Set(key, new Dictionary<string, float> { { "f", value } });
-        public static void SetString(string key, string value) => Set(key, value ?? "");
-        public static int GetInt(string key, int defaultValue = 0) => TryGet(key, JsonValueKind.Number, out var e) ? e.GetInt32() : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0f) =>
-            TryGet(key, JsonValueKind.Object, out var e) && e.TryGetProperty("f", out var f) ? f.GetSingle() : defaultValue;
-        public static string GetString(string key, string defaultValue = "") => TryGet(key, JsonValueKind.String, out var e) ? e.GetString() : defaultValue;
-        public static bool HasKey(string key) => Data.ContainsKey(key);
-        public static void DeleteKey(string key) { if (Data.Remove(key)) Save(); }
-        public static void DeleteAll() { Data.Clear(); Save(); }
-        public static void Save() => File.WriteAllText(FilePath, JsonSerializer.Serialize(Data));
+        public static void DeleteAll() { }
     }
 
     public static class Resources

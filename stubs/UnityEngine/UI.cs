@@ -39,7 +39,6 @@ namespace UnityEngine
     public class Canvas : Behaviour
     {
         public RenderMode renderMode = RenderMode.ScreenSpaceOverlay;
-        public Camera worldCamera;
     }
 
     public class CanvasGroup : Behaviour

@@ -5,7 +5,7 @@ using System.IO;
 
 namespace UnityEngine
 {
-    public class WWW : CustomYieldInstruction, IDisposable
+    public class WWW : CustomYieldInstruction
     {
         public string url { get; }
         public bool isDone { get; private set; }
@@ -31,6 +31,5 @@ namespace UnityEngine
 
         /// <summary>Leaves the texture unchanged: no image data is ever downloaded here.</summary>
         public void LoadImageIntoTexture(Texture2D tex) { }
-        public void Dispose() { }
     }
 }

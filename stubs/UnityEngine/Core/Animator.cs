@@ -30,11 +30,9 @@ namespace UnityEngine
                 Engine.AddTimed(this, speed > 0 ? e.time / speed : e.time, () => gameObject.SendMessage(method, null, SendMessageOptions.DontRequireReceiver));
             }
         }
-        public void ResetTrigger(string name) { if (lastTrigger == name) lastTrigger = null; }
         public void SetFloat(string name, float v) { floats[name] = v; }
         public float GetFloat(string name) { return floats.TryGetValue(name, out var v) ? v : 0f; }
         public void SetBool(string name, bool v) { bools[name] = v; }
-        public bool GetBool(string name) { return bools.TryGetValue(name, out var v) && v; }
         public void Play(string state) { lastTrigger = state; }
     }
 }

@@ -43,7 +43,6 @@ namespace UnityEngine
         }
 
         public static void RegisterScene(string name, Action build) { scenes.Add((name, build)); }
-        public static IEnumerable<string> SceneNames { get { return scenes.Select(s => s.name); } }
         public static bool HasScene(string name) { return scenes.Any(s => s.name == name); }
         internal static void RequestLoad(string name)
         {
@@ -59,7 +58,6 @@ namespace UnityEngine
                 if (g.tr.parentT == null && !g.keepOnLoad && !g.destroyed) DestroyNow(g);
             int index = scenes.FindIndex(s => s.name == name);
             activeScene = new Scene { name = name, buildIndex = index };
-            Time.timeSinceLevelLoadStart = Time.time;
             Build(scenes[index].build);
             if (first) return;
             foreach (var mb in Behaviours().ToArray())
@@ -500,10 +498,7 @@ namespace UnityEngine
         public static float timeScale = 1f;
         public static float fixedDeltaTime = Engine.FrameTime;
         public static int frameCount;
-        internal static float timeSinceLevelLoadStart;
         public static float deltaTime { get { return Engine.FrameTime * timeScale; } }
-        public static float unscaledDeltaTime { get { return Engine.FrameTime; } }
-        public static float timeSinceLevelLoad { get { return time - timeSinceLevelLoadStart; } }
         internal static void BeginFrame()
         {
             frameCount++;
@@ -513,7 +508,7 @@ namespace UnityEngine
         }
         internal static void ResetStandIn()
         {
-            time = fixedTime = realtimeSinceStartup = unscaledTime = timeSinceLevelLoadStart = 0;
+            time = fixedTime = realtimeSinceStartup = unscaledTime = 0;
             timeScale = 1f; frameCount = 0;
         }
     }
@@ -526,9 +521,7 @@ namespace UnityEngine
             Console.WriteLine(s);
             Engine.LogLines.Add(s);
         }
-        public static void LogWarning(object message) { Log("Warning: " + message); }
         public static void LogError(object message) { Log("Error: " + message); }
-        public static void LogException(Exception e) { Log("Error: " + e); }
     }
 }
 

@@ -31,7 +31,6 @@ namespace UnityEngine
 
         public Transform transform { get { return tr; } }
         public GameObject gameObject { get { return this; } }
-        public bool activeSelf { get { return active; } }
         public bool activeInHierarchy
         {
             get
@@ -78,13 +77,15 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             var list = new List<T>();
-            Collect(this, includeInactive, list);
+            // An object marked by Destroy keeps its components until the frame ends.
+            bool reachable = includeInactive || !destroyed;
+            if (!includeInactive) for (var t = tr.parentT; t != null; t = t.parentT) if (!t.go.active) reachable = false;
+            if (reachable) Collect(this, includeInactive, list);
             return list.ToArray();
         }
         static void Collect<T>(GameObject g, bool inactive, List<T> list)
         {
-            // An object marked by Destroy keeps its components until the frame ends.
-            if (!inactive) for (var t = g.tr; t != null; t = t.parentT) if (!t.go.active || t.go.destroyed) return;
+            if (!inactive && !g.active) return;
             foreach (var c in g.components) if (c is T t && !c.destroyed) list.Add(t);
             foreach (var ch in g.tr.children.ToArray()) Collect(ch.go, inactive, list);
         }
@@ -143,14 +144,9 @@ namespace UnityEngine
             }
             return null;
         }
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
         public static GameObject FindGameObjectWithTag(string tag)
         {
             return Engine.Live().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
-        }
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            return Engine.Live().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
         }
     }
 }

@@ -7,14 +7,12 @@ namespace UnityEngine.Networking
     public class NetworkBehaviour : MonoBehaviour
     {
         public bool isServer { get; set; }
-        public bool isClient { get; set; } = true;
         public bool isLocalPlayer { get; set; }
-        public bool hasAuthority { get { return isLocalPlayer; } }
         public virtual void OnStartLocalPlayer() { }
     }
 
     [AttributeUsage(AttributeTargets.Method)] public class CommandAttribute : Attribute { }
     [AttributeUsage(AttributeTargets.Method)] public class ClientRpcAttribute : Attribute { }
     [AttributeUsage(AttributeTargets.Method)] public class ClientCallbackAttribute : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public class SyncVarAttribute : Attribute { public string hook; }
+    [AttributeUsage(AttributeTargets.Field)] public class SyncVarAttribute : Attribute { }
 }

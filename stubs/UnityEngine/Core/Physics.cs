@@ -70,7 +70,6 @@ namespace UnityEngine
             }
         }
         public void AddForce(float x, float y, float z, ForceMode mode = ForceMode.Force) { AddForce(new Vector3(x, y, z), mode); }
-        public void AddRelativeForce(Vector3 f, ForceMode mode = ForceMode.Force) { AddForce(transform.TransformDirection(f), mode); }
         public void AddTorque(Vector3 t, ForceMode mode = ForceMode.Force)
         {
             if (isKinematic) return;
@@ -82,9 +81,6 @@ namespace UnityEngine
             if (d.magnitude > radius) return;
             AddForce((d.sqrMagnitude > 0 ? d.normalized : Vector3.up) * force * (1 - d.magnitude / radius));
         }
-        public void MovePosition(Vector3 p) { position = p; }
-        public void Sleep() { velocity = angularVelocity = Vector3.zero; }
-        public void WakeUp() { }
 
         internal void Integrate(float dt)
         {
@@ -118,7 +114,6 @@ namespace UnityEngine
         public JointSpring spring;
         public bool useSpring, useMotor, useLimits;
         public Vector3 axis = Vector3.right, anchor;
-        public Rigidbody connectedBody;
         public float angle { get { return transform.localEulerAngles.x; } }
     }
 
