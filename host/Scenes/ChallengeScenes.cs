@@ -105,19 +105,8 @@ namespace Host
             Add<Animator>(Label("PointFX", hud).gameObject);
             Add<Animator>(Node("AdviceHighScore", hud));
 
-            // The shoot control turns from green to red as the bow is drawn.
-            var tint = Add<ColorearTensionEnDisparador>(Picture("BotonDisparo", hud).gameObject);
-            tint.joystickButton = tint.GetComponent<UnityEngine.UI.Image>();
-            tint.poco = Color.green; tint.medio = Color.yellow; tint.mucho = Color.red;
-
-            var carcaj = Node<CarcajManager>("Carcaj", hud);
-            carcaj.contenedor = canvas;
-            carcaj.flechasProValue = Label("FlechasProValue", carcaj.transform);
-            carcaj.uiPanelTutorial = Node("PanelTutorial", hud);
-            carcaj.prefabFlechaFree = (RectTransform)Prefab(Picture("BotonFlechaFree", null)).transform;
-            carcaj.prefabFlechaPro = (RectTransform)Prefab(Picture("BotonFlechaPro", null)).transform;
-            GameHost.OnDrag(Picture("BotonFlechaFree", carcaj.transform).gameObject, carcaj.DragStart, carcaj.DragEnd);
-            GameHost.OnDrag(Picture("BotonFlechaPro", carcaj.transform).gameObject, carcaj.DragStart, carcaj.DragEnd);
+            PlayerRig.ShootControl(hud);
+            PlayerRig.Quiver(hud, canvas);
 
             Results("PanelResultados", canvas, challenge, false);
             Results("PanelResultadosMP", canvas, challenge, true);

@@ -20,7 +20,7 @@ namespace Host
             Label("Text", vs.transform, "VS");
             Label("scoreText", Node("PanelYourScore", canvas).transform, "0");
             Label("scoreText", Node("PanelRivalScore", canvas).transform, "0");
-            Quiver(canvas);
+            PlayerRig.Quiver(canvas, canvas);
 
             var wind = Node<WindManager>("WindManager");
             wind.direccion = Vector3.right;
@@ -90,20 +90,6 @@ namespace Host
                 nb.isServer = true;
                 nb.isLocalPlayer = local;
             }
-        }
-
-        /// <summary>The quiver: arrow icons dragged to the screen centre load the local player's bow.</summary>
-        static void Quiver(Transform canvas)
-        {
-            var panel = Node("Carcaj", canvas);
-            var carcaj = Add<CarcajManager>(panel);
-            carcaj.flechasProValue = Label("flechasProValue", panel.transform);
-            carcaj.contenedor = canvas;
-            carcaj.uiPanelTutorial = Node("PanelTutorial", canvas);
-            carcaj.prefabFlechaFree = Prefab((RectTransform)Picture("BotonFlechaFree", null).transform);
-            carcaj.prefabFlechaPro = Prefab((RectTransform)Picture("BotonFlechaPro", null).transform);
-            foreach (var name in new[] { "BotonFlechaFree", "BotonFlechaPro" })
-                GameHost.OnDrag(Picture(name, panel.transform).gameObject, carcaj.DragStart, carcaj.DragEnd);
         }
     }
 }

@@ -71,5 +71,30 @@ namespace Host
             rig.Jugador.playerBrazos = brazos;
             return rig;
         }
+
+        /// <summary>
+        /// The quiver UI: arrow icons dragged to the screen centre load the bow (CarcajManager), the
+        /// pro arrow count, and an empty tutorial panel beside it that a scene may fill.
+        /// </summary>
+        public static CarcajManager Quiver(Transform parent, Transform iconContainer)
+        {
+            var carcaj = Node<CarcajManager>("Carcaj", parent);
+            carcaj.contenedor = iconContainer ?? carcaj.transform;
+            carcaj.prefabFlechaFree = Prefab((RectTransform)Picture("BotonFlechaFree", null).transform);
+            carcaj.prefabFlechaPro = Prefab((RectTransform)Picture("BotonFlechaPro", null).transform);
+            foreach (var name in new[] { "BotonFlechaFree", "BotonFlechaPro" })
+                GameHost.OnDrag(Picture(name, carcaj.transform).gameObject, carcaj.DragStart, carcaj.DragEnd);
+            carcaj.flechasProValue = Label("FlechasProValue", carcaj.transform);
+            carcaj.uiPanelTutorial = Node("PanelTutorial", parent);
+            return carcaj;
+        }
+
+        /// <summary>The shoot control, turning from green to red as the bow is drawn.</summary>
+        public static void ShootControl(Transform parent)
+        {
+            var tint = Add<ColorearTensionEnDisparador>(Picture("BotonDisparo", parent).gameObject);
+            tint.joystickButton = tint.GetComponent<UnityEngine.UI.Image>();
+            tint.poco = Color.green; tint.medio = Color.yellow; tint.mucho = Color.red;
+        }
     }
 }

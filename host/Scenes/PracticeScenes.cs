@@ -36,26 +36,16 @@ namespace Host
             practice.questionIcon = Blank("question");
             rig.Shoot.practiceScript = practice;
 
-            // The shoot control turns from green to red as the bow is drawn.
-            var tint = Add<ColorearTensionEnDisparador>(Picture("BotonDisparo", canvas).gameObject);
-            tint.joystickButton = tint.GetComponent<Image>();
-            tint.poco = Color.green; tint.medio = Color.yellow; tint.mucho = Color.red;
+            PlayerRig.ShootControl(canvas);
 
             // The quiver: icons dragged to the screen centre load the bow; the tutorial panel
             // (shown in practice_01 only) loads it with a tap.
-            var carcaj = Node<CarcajManager>("Carcaj", canvas);
-            carcaj.contenedor = canvas;
+            var carcaj = PlayerRig.Quiver(canvas, canvas);
             carcaj.playerShoot = rig.Shoot;
-            carcaj.prefabFlechaFree = Prefab((RectTransform)Picture("BotonFlechaFree", null).transform);
-            carcaj.prefabFlechaPro = Prefab((RectTransform)Picture("BotonFlechaPro", null).transform);
-            foreach (var name in new[] { "BotonFlechaFree", "BotonFlechaPro" })
-                GameHost.OnDrag(Picture(name, carcaj.transform).gameObject, carcaj.DragStart, carcaj.DragEnd);
-            carcaj.flechasProValue = Label("FlechasProValue", carcaj.transform);
-            var tutorial = Node("PanelTutorial", canvas);
+            var tutorial = carcaj.uiPanelTutorial;
             Label("Text", tutorial.transform, "Drag an arrow to the centre of the screen, or tap one here.");
             Button("FlechaFree", tutorial.transform, () => carcaj.CargarFlecha("FlechaFree"));
             Button("FlechaPro", tutorial.transform, () => carcaj.CargarFlecha("FlechaPro"));
-            carcaj.uiPanelTutorial = tutorial;
 
             var target = Node("Blanco");
             target.transform.position = new Vector3(0, 1.6f, 30);

@@ -44,7 +44,7 @@ namespace Host
             tm.debugNextDestino = Button("DebugNextDestino", play, rig.Movement.IrHaciaSiguienteDestino, "Next").gameObject;
             var timeLeft = Picture("PanelTimeLeft", play).transform;
             Label("valueTime", timeLeft);
-            BuildQuiver(play);
+            PlayerRig.Quiver(play, null);
 
             tm.panelResults = Node("PanelResults", canvas, false);
             var results = tm.panelResults.transform;
@@ -177,19 +177,6 @@ namespace Host
             parts.sonidosHit = new[] { Clip("botella_rota_1"), Clip("botella_rota_2") };
             l.botellaPrefab = Prefab(bottle.transform);
             return go.transform;
-        }
-
-        /// <summary>The quiver: arrow icons dragged to the screen centre to load the bow.</summary>
-        static void BuildQuiver(Transform parent)
-        {
-            var quiver = Node<CarcajManager>("Carcaj", parent);
-            quiver.contenedor = quiver.transform;
-            quiver.uiPanelTutorial = Node("PanelTutorial", parent);
-            quiver.flechasProValue = Label("FlechasProValue", quiver.transform);
-            quiver.prefabFlechaFree = (RectTransform)Prefab(Node("BotonFlechaFree")).transform;
-            quiver.prefabFlechaPro = (RectTransform)Prefab(Node("BotonFlechaPro")).transform;
-            foreach (var name in new[] { "BotonFlechaFree", "BotonFlechaPro" })
-                GameHost.OnDrag(Picture(name, quiver.transform).gameObject, quiver.DragStart, quiver.DragEnd);
         }
 
         /// <summary>A leaderboard row: its image and the rank, name and score texts.</summary>
