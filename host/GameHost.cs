@@ -73,7 +73,7 @@ namespace Host
                 case "drag": Drag(arg); break;
                 case "hit": Hit(arg, Number(words[2]), Number(words[3])); break;
                 case "texts": foreach (var t in Texts()) Print(t); return true;
-                case "load": SceneManager_Load(arg); break;
+                case "load": UnityEngine.SceneManagement.SceneManager.LoadScene(arg); break;
                 default: Print("unknown command: " + words[0]); return true;
             }
             Engine.Step();
@@ -81,8 +81,6 @@ namespace Host
         }
 
         static float Number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
-
-        static void SceneManager_Load(string name) { UnityEngine.SceneManagement.SceneManager.LoadScene(name); }
 
         /// <summary>The path of an object from its root, as "A/B/C".</summary>
         public static string PathOf(Transform t)
