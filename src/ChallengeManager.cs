@@ -175,9 +175,7 @@ public class Challenge : MonoBehaviour {
 	void GuardarDatosDelNivel(){
 		Level nivel = LevelList.Select(SceneManager.GetActiveScene().name);
 
-		// The multiplied score is compared against BestScore, but the unmultiplied score is
-		// stored, so with a multiplier above one later lower runs can still trigger a new best.
-		if( (puntaje_total * nivel.MultiplicadorPuntos) > nivel.BestScore ) {
+		if( puntaje_total > nivel.BestScore ) {
 			Debug.Log ("[GAME] Has mejorado tu puntaje");
 			animHightScore.SetTrigger("high_score");
 			AudioManager.instance.PlayWin1 ();

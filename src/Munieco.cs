@@ -47,17 +47,16 @@ public class Munieco : MonoBehaviour
 
     public void OnChildCollisionEnter(Collision collision)
     {
-        // Desarmar clears activo, so head or body points are awarded at most once per dummy. The
-        // names checked belong to the other body in the collision.
+        // Desarmar clears activo, so head or body points are awarded at most once per dummy.
         if (!activo) return;
 
         Desarmar();
 
-        if(collision.transform.name == "Cabeza")
+        if(collision.contacts[0].thisCollider.name == "Cabeza")
         {
             tournamentManager.AgregarPuntos(10);
         }
-        if (collision.transform.name == "Cuerpo")
+        if (collision.contacts[0].thisCollider.name == "Cuerpo")
         {
             tournamentManager.AgregarPuntos(5);
         }

@@ -133,6 +133,23 @@ public class ChallengeTests
         Finish(run, "challenge_03", 15, 5);
     }
 
+    /// <summary>Issue 16: a worse run on a multiplied challenge leaves the better best score.</summary>
+    [Fact]
+    public void WorseRunKeepsTheBestScore()
+    {
+        var run = Play("challenge_03").Do("wait 7.5");
+        Shoot(run, "Botella(Clone)");
+        run.Do("wait 3");
+        Shoot(run, "Botella(Clone)");
+        Assert.Equal(30, Score(run));
+        run.Do("wait " + (Clock(run) + 1) + "\nclick BotonMenu\nwait 1");
+        Play("challenge_03", run).Do("wait 7.5");
+        Shoot(run, "Botella(Clone)");
+        run.Do("wait " + (Clock(run) + 1) + "\nclick BotonMenu\nwait 1\nclick ButtonChallenges\nclick challenge_03");
+        Assert.Equal("Best Score: 30", run.Text("ChallengesPanel/BestScore"));
+        run.NoErrors();
+    }
+
     /// <summary>
     /// Issue 7, mend 5: a friend challenge, left from the pause window, then a solo challenge, which
     /// pays its coins and experience and challenges nobody.

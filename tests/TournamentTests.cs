@@ -147,6 +147,17 @@ public class TournamentTests
         Assert.Equal(0, Player.instance.Coins);
     }
 
+    /// <summary>Issue 16: an arrow in the dummy's head scores 10.</summary>
+    [Fact]
+    public void DummyHeadHitScoresTen()
+    {
+        var run = Ready(NewBackend(), 750, 1500).Do("click ButtonTournament\nclick PlayButton\nwait 0.5\nclick ButtonStart\nwait 2");
+        run.Do(Shot("spin_target"));
+        run.Do(Shot("Cabeza"));
+        Assert.Equal("20", run.Text("UIGamePlay/ScoreValue"));
+        run.NoErrors();
+    }
+
     /// <summary>Issue 7 mend 4: the results board lights the trophy of the rank, as the rank lookup does.</summary>
     [Theory]
     [InlineData(2, "Trophy_2")]
