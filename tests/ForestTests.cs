@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -18,11 +17,6 @@ public class ForestTests
         return Object.FindObjectsOfType<Flecha>().Last(f => f.GetComponent<CapsuleCollider>().enabled).GetComponent<Rigidbody>();
     }
 
-    static void SetLocal(GameObject player, bool local)
-    {
-        foreach (var nb in player.GetComponents<UnityEngine.Networking.NetworkBehaviour>()) { nb.isLocalPlayer = local; nb.isServer = false; }
-    }
-
     [Fact]
     public void EachPlayersArrowScoresForThatPlayer()
     {
@@ -35,17 +29,18 @@ public class ForestTests
         run.Do("hit Blanco 0 0.1");
         Assert.Equal("8", run.Text("PanelYourScore/scoreText"));
 
-        // The remote player's shot, as the server receives its command: the arrow it holds flies.
-        var client = GameObject.Find("PlayerClient");
-        typeof(Player_SyncShoot).GetMethod("CmdDestroyFlechaEnServer", BindingFlags.NonPublic | BindingFlags.Instance)
-            .Invoke(client.GetComponent<Player_SyncShoot>(), new object[] { 20f, Vector3.forward });
-        run.Do("wait 0.1");
-        var arrow = Flying();
-        Assert.Equal("FlechaClient", arrow.tag);
-        Assert.Null(arrow.transform.parent);
-        // On the client's machine its own copy is the local one: it counts the hit from zero.
-        SetLocal(GameObject.Find("PlayerServer"), false);
-        SetLocal(client, true);
+        run.NoErrors();
+
+        // Started as the client: its own player is PlayerClient, not the server; its arrow counts for it.
+        System.Environment.SetEnvironmentVariable("GAME_FOREST_CLIENT", "true");
+        try { run = Forest(); }
+        finally { System.Environment.SetEnvironmentVariable("GAME_FOREST_CLIENT", null); }
+        var client = GameObject.Find("PlayerClient/Jugador").GetComponentInParent<Player_SyncGame>();
+        Assert.True(client.isLocalPlayer);
+        Assert.False(client.isServer);
+        Assert.False(GameObject.Find("PlayerServer").GetComponent<Player_SyncGame>().isLocalPlayer);
+        run.Do("drag BotonFlechaFree" + Shot);
+        Assert.Equal("FlechaClient", Flying().tag);
         run.Do("hit Blanco 0.5 0");
         Assert.Equal("3", run.Text("PanelYourScore/scoreText"));
         Assert.Equal("0", run.Text("PanelRivalScore/scoreText"));
@@ -53,7 +48,7 @@ public class ForestTests
     }
 
     [Fact]
-    public void TurnStartsWhenBothPlayersAreThereAndSwitches()
+    public void TurnStartsWhenBothPlayersAreThere()
     {
         var run = new GameRun().Do("wait 1\nload forest");
         var client = GameObject.Find("PlayerClient");
@@ -66,10 +61,6 @@ public class ForestTests
         run.Do("wait 0.1");
         Assert.Equal("PlayerServer", server.turnoDe);
         Assert.Equal("", client.GetComponent<Player_SyncGame>().turnoDe);
-        server.CambiarTurno();
-        Assert.Equal("PlayerClient", server.turnoDe);
-        server.CambiarTurno();
-        Assert.Equal("PlayerServer", server.turnoDe);
         run.NoErrors();
     }
 

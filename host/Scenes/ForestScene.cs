@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;
@@ -6,9 +7,10 @@ using static Host.SceneKit;
 namespace Host
 {
     /// <summary>
-    /// The duel scene "forest": the two networked players as the host sees them (PlayerServer its own
-    /// local player, PlayerClient the remote one), their score panels, the target, the quiver that
-    /// loads the local bow, and the outdoor scenery (wind, swaying plants, birds).
+    /// The duel scene "forest": the two networked players as one machine sees them (its own local
+    /// player, PlayerServer or, started as the client, PlayerClient; and the other's copy), their
+    /// score panels, the target, the quiver that loads the local bow, and the outdoor scenery (wind,
+    /// swaying plants, birds).
     /// </summary>
     public static class ForestScene
     {
@@ -46,25 +48,24 @@ namespace Host
             Add<BoxCollider>(blanco.gameObject).size = new Vector3(1.5f, 1.5f, 0.1f);
             blanco.targetInformarHit = Node<Player_SyncScores>("Marcador").gameObject;
 
-            // The host's own player: it aims, loads from the quiver and shoots with the Shoot button.
+            // The host's own player: it aims, loads from the quiver and shoots with the Shoot button. It is
+            // the server's, or with GAME_FOREST_CLIENT=true the client's (then no copy is the server).
+            bool client = string.Equals(Environment.GetEnvironmentVariable("GAME_FOREST_CLIENT"), "true", StringComparison.OrdinalIgnoreCase);
+            string own = client ? "Client" : "Server", other = client ? "Server" : "Client";
             var rig = PlayerRig.Build();
-            rig.Root.name = "PlayerServer";
-            rig.Shoot.prefab_flecha_free = Arrow("amt_starter", "FlechaServer", false);
-            rig.Shoot.prefab_flecha_pro = Arrow("zero_wind", "FlechaServer", true);
-            Sync(rig.Root, rig.Shoot, rig.Arms.GetComponent<Animator>(), rig.Shoot.prefab_flecha_free, true);
+            rig.Root.name = "Player" + own;
+            rig.Shoot.prefab_flecha_free = Arrow("amt_starter", "Flecha" + own, false);
+            rig.Shoot.prefab_flecha_pro = Arrow("zero_wind", "Flecha" + own, true);
+            Sync(rig.Root, rig.Shoot, rig.Arms.GetComponent<Animator>(), rig.Shoot.prefab_flecha_free, true, !client);
 
-            // The remote player's copy: its input is switched off here; it holds the arrow its
-            // shot command launches.
-            var client = Node("PlayerClient");
-            client.transform.position = new Vector3(3, 0, 0);
-            var shoot = Node<PlayerShoot>("Camara", client.transform);
+            // The other player's copy: its input is switched off here; its shot and score would come
+            // over the network.
+            var rival = Node("Player" + other);
+            rival.transform.position = new Vector3(3, 0, 0);
+            var shoot = Node<PlayerShoot>("Camara", rival.transform);
             shoot.enabled = false;
             var arms = Node<Animator>("Brazos", shoot.transform);
-            var arrow = Arrow("amt_starter", "FlechaClient", false);
-            var spawn = Node("SpawnFlecha", shoot.transform).transform;
-            spawn.localPosition = new Vector3(0, 1.5f, 0.5f);
-            Object.Instantiate(arrow, spawn).name = "flecha";
-            Sync(client, shoot, arms, arrow, false);
+            Sync(rival, shoot, arms, Arrow("amt_starter", "Flecha" + other, false), false, !client);
         }
 
         static Transform Arrow(string id, string tag, bool windReduction)
@@ -74,8 +75,8 @@ namespace Host
             return arrow;
         }
 
-        /// <summary>The Player_Sync scripts of one player; on the host both copies are server copies, one local.</summary>
-        static void Sync(GameObject player, PlayerShoot shoot, Animator arms, Transform arrow, bool local)
+        /// <summary>The Player_Sync scripts of one player; on one machine both copies are on its side (server or not), one local.</summary>
+        static void Sync(GameObject player, PlayerShoot shoot, Animator arms, Transform arrow, bool local, bool server)
         {
             var game = Add<Player_SyncGame>(player);
             game.playerShoot = shoot;
@@ -87,7 +88,7 @@ namespace Host
             Set(anim, "animTension", arms);
             foreach (var nb in player.GetComponents<NetworkBehaviour>())
             {
-                nb.isServer = true;
+                nb.isServer = server;
                 nb.isLocalPlayer = local;
             }
         }
