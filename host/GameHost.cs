@@ -73,7 +73,9 @@ namespace Host
                 case "drag": Drag(arg); break;
                 case "hit": Hit(arg, Number(words[2]), Number(words[3])); break;
                 case "texts": foreach (var t in Texts()) Print(t); return true;
-                case "load": UnityEngine.SceneManagement.SceneManager.LoadScene(arg); break;
+                case "load":
+                    if (arg != "forest") { Print("load takes only forest, which no menu button loads"); return true; }
+                    UnityEngine.SceneManagement.SceneManager.LoadScene(arg); break;
                 default: Print("unknown command: " + words[0]); return true;
             }
             Engine.Step();
@@ -102,6 +104,11 @@ namespace Host
             var button = FindActive<Button>(name);
             if (button == null) { Print("no active button " + name); return; }
             if (!button.interactable || !button.enabled) { Print("button " + name + " is not interactable"); return; }
+            for (var t = button.transform; t != null; t = t.parent)
+            {
+                var group = t.GetComponent<CanvasGroup>();
+                if (group != null && (!group.blocksRaycasts || !group.interactable)) { Print("button " + name + " is under a CanvasGroup that takes no clicks"); return; }
+            }
             Guarded(name, () => button.onClick.Invoke());
         }
 

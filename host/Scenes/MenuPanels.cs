@@ -140,9 +140,8 @@ namespace Host
             var canvas = Node<Canvas>("CanvasAbilities", c);
             gc.canvasAbilities = canvas;
             var a = Add<AbilitiesPanel>(canvas.gameObject);
-            var group = Add<CanvasGroup>(canvas.gameObject);
-            group.alpha = 0;
-            group.blocksRaycasts = false;
+            Add<CanvasGroup>(canvas.gameObject);
+            Add<DeactivateMe>(canvas.gameObject);
             var t = canvas.transform;
             Translated(Label("Title", t), "abilities");
             a.uiInfo = Label("Info", t);
