@@ -12,6 +12,8 @@ public class ChallengeRunningEntry : MonoBehaviour
 	public List<string> playerIds = new List<string>();
 	
 	public string[] gameBoard ;
+	// player1Score, the challenger's score, set by the list as MPReceivedPanel sets ChallengeInviteEntry.score
+	public int score;
 
 	public bool canDestroy;
 	public Text challengeLabel;
@@ -42,6 +44,10 @@ public class ChallengeRunningEntry : MonoBehaviour
 	}
 	public void PlayGame()
 	{
-
+		// Only the player whose turn it is plays, as the challenged player (player two).
+		if(turnStatus == Player.instance.Id)
+		{
+			MultiplayerAsyncChallenge.AcceptAndPlayMultiplayerAsyncChallenge("challenge_01", challengeId, score, playerNames[0], null);
+		}
 	}
 }

@@ -36,6 +36,7 @@ public partial class MultiplayerChallengesRunning {
 									entry.playerIds.Add(desafiado.Id);
 								}
 								entry.turnStatus = _challenge.NextPlayer; // id del jugador al que le toca
+								entry.score = _challenge.ScriptData.GetInt("player1Score").Value;
 								runningGames.Add (newGameObject);
 							}
 						});

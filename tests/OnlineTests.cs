@@ -247,6 +247,21 @@ public class OnlineTests
         b.NoErrors();
         a = Alice(Fb + "\nclick ButtonCloseMultiplayer\nclick ButtonMultiplayer\nwait 0.5");
         Assert.Equal("bob's Turn!", a.Text("ChallengeRunningEntry(Clone)/Status"));
+        a.Do("click ChallengeRunningEntry(Clone)/ButtonPlay");
+        Assert.False(a.Active("SelectGear"));
         a.NoErrors();
+
+        // Bob plays it later from the running row, as player two against alice's score.
+        b = Bob(Fb + "\nclick ButtonCloseMultiplayer\nclick ButtonMultiplayer\nwait 0.5\nclick ChallengeRunningEntry(Clone)/ButtonPlay\nclick PlayButton\nwait 3");
+        Assert.Equal("0", b.Text("FriendScoreValue"));
+        Assert.True(Play(b, 0) > 0);
+        b.Do("wait 0.5");
+        Assert.Equal("you win", b.Text("PanelResultadosMP/ResultValue"));
+        Assert.Equal("You won the challenge against your friend!", b.Text("MessagesManager/Message"));
+        b.Do("click BotonMenu\nwait 1").NoErrors();
+        Assert.False(b.Active("ChallengeRunningEntry(Clone)"));
+        a = Alice();
+        Assert.Equal("You lost the challenge against bob.", a.Text("MessagesManager/Message"));
+        Assert.Equal(2, GameObject.FindObjectsOfType<MPResultEntry>().Length);
     }
 }
