@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -52,7 +51,7 @@ public class ChallengeTests
         Assert.Equal(coins0 + coins, Player.instance.Coins);
         Assert.Equal(exp0 + exp, Player.instance.Exp);
         Assert.Equal(score, LevelList.Select(id).BestScore);
-        Assert.Contains($"Backend: SAVE_PLAYER_DATA by Guest EXP={exp0 + exp} COINS={coins0 + coins}", run.Log);
+        Assert.Contains($"Backend: SAVE_PLAYER_DATA by {Player.instance.Nombre} EXP={exp0 + exp} COINS={coins0 + coins}", run.Log);
 
         run.Do("click BotonMenu\nwait 1\nclick ButtonChallenges");
         Assert.Equal("main_menu", SceneManager.GetActiveScene().name);
@@ -157,9 +156,11 @@ public class ChallengeTests
     [Fact]
     public void SoloChallengeAfterFriendChallengePays()
     {
-        var run = LevelFive();
-        MultiplayerAsyncChallenge.StartNewMultiplayerAsyncChallenge("challenge_01", new List<string> { "player-2" });
-        run.Do("wait 0.1\nclick PlayButton\nwait 3.5");
+        var backend = System.IO.Path.Combine(GameRun.NewFolder(), "backend.json");
+        new GameRun(backend: backend, device: "device-2", facebookUser: "bob").Do("wait 1\nclick ButtonLoginFacebook\nwait 1");
+        var run = new GameRun(backend: backend);
+        Player.instance.Exp = 400;
+        run.Do("wait 1\nclick ButtonLoginFacebook\nwait 1\nclick ButtonChallenge\nwait 0.1\nclick PlayButton\nwait 3.5");
         Assert.Equal("challenge_01", SceneManager.GetActiveScene().name);
 
         // Escape pauses: the question shows and the clock stops.

@@ -145,14 +145,20 @@ public class MenuTests
         run.Do("click ButtonBuyArrows");
         Assert.Contains("OnPurchaseFailed: FAIL. Product: 'arrow_zero_wind_100_google'", run.Log);
         Assert.Equal("In your inventory: 0", run.Text("CategoryArrows/InInventory"));
+        // Paid only through the test's own call: the game's paid branch adds 100 Zero Wind arrows and saves them.
+        UnityEngine.Purchasing.UnityPurchasing.SetNextPurchasePaidForTest();
+        run.Do("click ButtonBuyArrows");
+        Assert.Contains("[IAPManager] ProcessPurchase: PASS. Product: 'arrow_zero_wind_100'", run.Log);
+        Assert.Equal(100, Inventory.CountProArrows());
         run.Do("click ButtonCoins\nclick ButtonCoins1");
         Assert.Contains("OnPurchaseFailed: FAIL. Product: 'coins_1_google'", run.Log);
         Assert.Equal("100", run.Text("HUD/PlayerCoins"));
         run.NoErrors();
 
-        // The bought bow is read back by the next start.
+        // The bought bow and arrows are read back by the next start.
         new GameRun(dataPath: run.DataPath);
         Assert.True(Inventory.IsBowOwned("amt_escuela"));
+        Assert.Equal(100, Inventory.CountProArrows());
     }
 
     [Fact]

@@ -158,19 +158,15 @@ public class TournamentTests
         run.NoErrors();
     }
 
-    /// <summary>Issue 7 mend 4: the results board lights the trophy of the rank, as the rank lookup does.</summary>
-    [Theory]
-    [InlineData(2, "Trophy_2")]
-    [InlineData(3, "Trophy_3")]
-    public void Rank2And3LightTheirOwnTrophyOnly(int rank, string trophy)
+    /// <summary>Issue 7 mend 4: the results board lights the trophy of the rank, as the rank lookup does (rank 2: the ranking panels' test).</summary>
+    [Fact]
+    public void Rank3LightsItsOwnTrophyOnly()
     {
         var backend = NewBackend();
-        Others(backend, rank == 2 ? new[] { 100, 50 } : new[] { 100, 90 });
+        Others(backend, 100, 90);
         var run = Tournament(backend);
-        Assert.Equal("World Position Rank: #" + rank, run.Text("WorldPositionStatus"));
-        var lit = new[] { "Trophy_1", "Trophy_2", "Trophy_3" }
-            .Where(t => (string)typeof(Player).GetProperty(t).GetValue(Player.instance) == "unlocked");
-        Assert.Equal(new[] { trophy }, lit);
+        Assert.Equal("World Position Rank: #3", run.Text("WorldPositionStatus"));
+        Assert.Equal(("", "", "unlocked"), (Player.instance.Trophy_1, Player.instance.Trophy_2, Player.instance.Trophy_3));
         run.NoErrors();
     }
 }
