@@ -121,7 +121,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void ShopBuysABowWithCoinsWhileArrowsAndCoinsForMoneyEndUnpaid()
+    public void ShopBuysABowWithCoinsAndArrowsAndCoinsForMoneyOnlyWhenPaid()
     {
         var run = new GameRun().Do("wait 1");
         Player.instance.Coins = 600;
