@@ -112,13 +112,6 @@ namespace GameSparks.Core
             else switch (type)
             {
                 case "EndSessionRequest": SessionPlayer = null; res = Ok(); break;
-                case "ChangeUserDetailsRequest":
-                    if (S(req, "displayName") is string dn) { P(me)["displayName"] = dn; changed = true; }
-                    res = Ok(); break;
-                case "ListGameFriendsRequest":
-                    res = new JsonObject { ["friends"] = Arr(Friends(me).Select(f => (JsonNode)new JsonObject {
-                        ["id"] = f, ["displayName"] = Name(f), ["externalIds"] = P(f)["externalIds"]?.DeepClone(), ["online"] = false })) };
-                    break;
                 case "LogEventRequest": res = LogEvent(req, me); break;
                 case "LogChallengeEventRequest": res = LogChallengeEvent(req, me); break;
                 case "GetPropertyRequest":

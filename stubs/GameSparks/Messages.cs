@@ -10,8 +10,6 @@ namespace GameSparks.Api.Messages
     {
         protected GSMessage(GSData data) { BaseData = data; }
         public GSData BaseData { get; }
-        public string ChallengeId => BaseData.GetGSData("challenge")?.GetString("challengeId");
-        public string JSONString => BaseData.JSON;
 
         internal static void ResetListeners()
         {
@@ -36,14 +34,12 @@ namespace GameSparks.Api.Messages
         public static Action<ChallengeIssuedMessage> Listener;
         public ChallengeIssuedMessage(GSData data) : base(data) { }
         public string Who => BaseData.GetString("who");
-        public string Message => BaseData.GetString("message");
     }
 
     public class ChallengeWonMessage : GSMessage
     {
         public static Action<ChallengeWonMessage> Listener;
         public ChallengeWonMessage(GSData data) : base(data) { }
-        public string WinnerName => BaseData.GetString("winnerName");
     }
 
     public class ChallengeLostMessage : GSMessage

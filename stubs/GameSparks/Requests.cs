@@ -63,14 +63,6 @@ namespace GameSparks.Api.Requests
         public GetPropertyRequest SetPropertyShortCode(string v) => Set("propertyShortCode", v);
     }
 
-    /// <summary>Top entries of a leaderboard; the generated per-leaderboard requests send this type too.</summary>
-    public class LeaderboardDataRequest : GSTypedRequest<LeaderboardDataRequest, LeaderboardDataResponse>
-    {
-        public LeaderboardDataRequest() : base("LeaderboardDataRequest") { }
-        public LeaderboardDataRequest SetLeaderboardShortCode(string v) => Set("leaderboardShortCode", v);
-        public LeaderboardDataRequest SetEntryCount(long v) => Set("entryCount", v);
-    }
-
     public class AroundMeLeaderboardRequest : GSTypedRequest<AroundMeLeaderboardRequest, AroundMeLeaderboardResponse>
     {
         public AroundMeLeaderboardRequest() : base("AroundMeLeaderboardRequest") { }

@@ -12,7 +12,6 @@ namespace GameSparks.Api.Responses
         public AuthenticationResponse(GSData data) : base(data) { }
         public string UserId => response.GetString("userId");
         public string DisplayName => response.GetString("displayName");
-        public bool? NewPlayer => response.GetBoolean("newPlayer");
     }
 
     public class EndSessionResponse : GSTypedResponse { public EndSessionResponse(GSData data) : base(data) { } }
@@ -25,13 +24,11 @@ namespace GameSparks.Api.Responses
     public class AcceptChallengeResponse : GSTypedResponse
     {
         public AcceptChallengeResponse(GSData data) : base(data) { }
-        public string ChallengeInstanceId => response.GetString("challengeInstanceId");
     }
 
     public class DeclineChallengeResponse : GSTypedResponse
     {
         public DeclineChallengeResponse(GSData data) : base(data) { }
-        public string ChallengeInstanceId => response.GetString("challengeInstanceId");
     }
 
     public class CreateChallengeResponse : GSTypedResponse
@@ -55,9 +52,6 @@ namespace GameSparks.Api.Responses
         {
             public _Player(GSData data) { BaseData = data; }
             public GSData BaseData { get; }
-            public string Id => BaseData.GetString("id");
-            public string DisplayName => BaseData.GetString("displayName");
-            public GSData ExternalIds => BaseData.GetGSData("externalIds");
         }
     }
 
@@ -72,11 +66,9 @@ namespace GameSparks.Api.Responses
             public _LeaderboardData(GSData data) { JSONData = data; }
             /// <summary>The whole entry, including the leaderboard's own fields (EXP, SCORE, TIME...).</summary>
             public GSData JSONData { get; }
-            public GSData BaseData => JSONData;
             public long? Rank => JSONData.GetLong("rank");
             public string UserName => JSONData.GetString("userName");
             public string UserId => JSONData.GetString("userId");
-            public string When => JSONData.GetString("when");
             public GSData ExternalIds => JSONData.GetGSData("externalIds") ?? new GSData();
         }
     }
@@ -105,8 +97,6 @@ namespace GameSparks.Api.Responses
             public string ChallengeId => BaseData.GetString("challengeId");
             public _PlayerDetail Challenger => new _PlayerDetail(BaseData.GetGSData("challenger") ?? new GSData());
             public List<_PlayerDetail> Challenged => Players("challenged");
-            public List<_PlayerDetail> Accepted => Players("accepted");
-            public List<_PlayerDetail> Declined => Players("declined");
             /// <summary>The id of the player whose turn it is.</summary>
             public string NextPlayer => BaseData.GetString("nextPlayer");
             public DateTime? EndDate => BaseData.GetDate("endDate");

@@ -7,7 +7,5 @@ namespace UnityEngine.EventSystems
         public BaseEventData() { }
         public BaseEventData(GameObject selected) { selectedObject = selected; }
         public GameObject selectedObject { get; set; }
-        public bool used { get; private set; }
-        public void Use() => used = true;
     }
 }

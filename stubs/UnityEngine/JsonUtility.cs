@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's JSON serializer (UnityEngine.JsonUtility.ToJson); not the engine.
 // Writes public instance fields and [SerializeField] private ones (not [NonSerialized], static, const or readonly)
-// whose types are serializable: primitives, strings, enums (as numbers), arrays and List<T> of those,
+// whose types are serializable: primitives, strings, List<T> of those,
 // [Serializable] classes/structs and the engine's math structs. Null strings become "", null lists [],
 // null nested objects an object of default values. Properties, dictionaries and DateTime are skipped.
 using System;
@@ -14,12 +14,11 @@ namespace UnityEngine
 {
     public static class JsonUtility
     {
-        public static string ToJson(object obj) => ToJson(obj, false);
-        public static string ToJson(object obj, bool prettyPrint)
+        public static string ToJson(object obj)
         {
             if (obj == null) return "";
             var sb = new StringBuilder();
-            WriteObject(sb, obj, obj.GetType(), prettyPrint, 0, 0);
+            WriteObject(sb, obj, obj.GetType(), 0);
             return sb.ToString();
         }
 
@@ -28,11 +27,11 @@ namespace UnityEngine
             (t.IsDefined(typeof(SerializableAttribute), false) || t.Namespace == "UnityEngine");
 
         static bool IsList(Type t) => t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>);
-        static Type ElementType(Type t) => t.IsArray ? (t.GetArrayRank() == 1 ? t.GetElementType() : null) : IsList(t) ? t.GetGenericArguments()[0] : null;
+        static Type ElementType(Type t) => IsList(t) ? t.GetGenericArguments()[0] : null;
 
         static bool IsSupported(Type t, bool allowCollection)
         {
-            if (t.IsPrimitive && t != typeof(IntPtr) && t != typeof(UIntPtr) || t.IsEnum || t == typeof(string)) return true;
+            if (t.IsPrimitive && t != typeof(IntPtr) && t != typeof(UIntPtr) || t == typeof(string)) return true;
             var el = ElementType(t);
             if (el != null) return allowCollection && IsSupported(el, false);
             return IsSerializableClass(t) && !typeof(Object).IsAssignableFrom(t);
@@ -51,12 +50,7 @@ namespace UnityEngine
                 }
         }
 
-        static void NewLine(StringBuilder sb, bool pretty, int indent)
-        {
-            if (pretty) sb.Append('\n').Append(' ', indent * 4);
-        }
-
-        static void WriteObject(StringBuilder sb, object obj, Type t, bool pretty, int indent, int depth)
+        static void WriteObject(StringBuilder sb, object obj, Type t, int depth)
         {
             sb.Append('{');
             bool first = true;
@@ -65,28 +59,18 @@ namespace UnityEngine
                 {
                     if (!first) sb.Append(',');
                     first = false;
-                    NewLine(sb, pretty, indent + 1);
                     WriteString(sb, f.Name);
-                    sb.Append(pretty ? ": " : ":");
-                    WriteValue(sb, obj == null ? null : f.GetValue(obj), f.FieldType, pretty, indent + 1, depth + 1);
+                    sb.Append(':');
+                    WriteValue(sb, obj == null ? null : f.GetValue(obj), f.FieldType, depth + 1);
                 }
-            if (!first) NewLine(sb, pretty, indent);
             sb.Append('}');
         }
 
-        static void WriteValue(StringBuilder sb, object v, Type t, bool pretty, int indent, int depth)
+        static void WriteValue(StringBuilder sb, object v, Type t, int depth)
         {
             if (v == null && t.IsValueType) v = Activator.CreateInstance(t);
             if (t == typeof(string)) WriteString(sb, (string)v ?? "");
             else if (t == typeof(bool)) sb.Append((bool)v ? "true" : "false");
-            else if (t.IsEnum) sb.Append(Convert.ToInt64(v, CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture));
-            else if (t == typeof(char)) WriteString(sb, v.ToString());
-            else if (t == typeof(float) || t == typeof(double))
-            {
-                string s = t == typeof(float) ? ((float)v).ToString("R", CultureInfo.InvariantCulture) : ((double)v).ToString("R", CultureInfo.InvariantCulture);
-                if (s.IndexOfAny(new[] { '.', 'E', 'N', 'I' }) < 0) s += ".0";
-                sb.Append(s);
-            }
             else if (t.IsPrimitive) sb.Append(Convert.ToString(v, CultureInfo.InvariantCulture));
             else if (ElementType(t) is Type el)
             {
@@ -96,13 +80,11 @@ namespace UnityEngine
                     foreach (var item in (IEnumerable)v)
                     {
                         if (n++ > 0) sb.Append(',');
-                        NewLine(sb, pretty, indent + 1);
-                        WriteValue(sb, item, el, pretty, indent + 1, depth);
+                        WriteValue(sb, item, el, depth);
                     }
-                if (n > 0) NewLine(sb, pretty, indent);
                 sb.Append(']');
             }
-            else WriteObject(sb, v, t, pretty, indent, depth);
+            else WriteObject(sb, v, t, depth);
         }
 
         static void WriteString(StringBuilder sb, string s)

@@ -15,11 +15,7 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) =>
-            new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), name = texture?.name ?? "" };
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { name = texture?.name ?? "" };
     }
 
     public class TextAsset : Object
@@ -27,7 +23,6 @@ namespace UnityEngine
         public TextAsset() : this("") { }
         public TextAsset(string text) { this.text = text; }
         public string text { get; private set; }
-        public byte[] bytes => System.Text.Encoding.UTF8.GetBytes(text);
         public override string ToString() => text;
     }
 
@@ -40,17 +35,12 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float volume = 1f, pitch = 1f, panStereo;
-        public bool loop, mute, playOnAwake = true;
-        bool playing;
-        /// <summary>True from Play until Stop or Pause (clips have no length here).</summary>
-        public bool isPlaying => playing;
+        public float pitch = 1f, panStereo;
 
         public void Play()
         {
             if (!isActiveAndEnabled) { Debug.Log("AudioSource: can not play a disabled audio source"); return; }
             if (clip == null) return;
-            playing = true;
             Debug.Log("AudioSource: play " + clip.name);
         }
 
@@ -62,8 +52,7 @@ namespace UnityEngine
             Debug.Log("AudioSource: play " + c.name);
         }
 
-        public void Stop() => playing = false;
-        public void Pause() => playing = false;
+        public void Stop() { }
     }
 
     public class AudioListener : Behaviour { }
@@ -71,28 +60,12 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float fieldOfView = 60f;
-        public float depth;
-
-        /// <summary>The first enabled camera on an active object tagged "MainCamera", or null.</summary>
-        public static Camera main
-        {
-            get
-            {
-                foreach (var c in FindObjectsOfType<Camera>())
-                    if (c.isActiveAndEnabled && c.CompareTag("MainCamera")) return c;
-                return null;
-            }
-        }
     }
 
-    public class Renderer : Component
-    {
-        public bool enabled = true;
-    }
+    public class Renderer : Component { }
 
     public class TrailRenderer : Renderer
     {
         public float time = 5f;
-        public void Clear() { }
     }
 }

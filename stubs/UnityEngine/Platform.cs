@@ -31,7 +31,6 @@ namespace UnityEngine
             }
         }
         public static void OpenURL(string url) => Debug.Log("Application.OpenURL: " + url);
-        public static void Quit() => Debug.Log("Application.Quit");
     }
 
     public static class Screen
@@ -69,7 +68,6 @@ namespace UnityEngine
 
         /// <summary>Loads a TextAsset from &lt;app dir&gt;/Resources/&lt;path&gt;.&lt;xml|txt|json|bytes|csv&gt;; null if missing.</summary>
         public static Object Load(string path) => Load(path, typeof(Object));
-        public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
         public static Object Load(string path, Type type)
         {
             if (!type.IsAssignableFrom(typeof(TextAsset))) return null;

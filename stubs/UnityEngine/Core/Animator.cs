@@ -11,7 +11,6 @@ namespace UnityEngine
         readonly Dictionary<string, float> floats = new Dictionary<string, float>();
         readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
         readonly Dictionary<string, List<(float time, string method)>> events = new Dictionary<string, List<(float, string)>>();
-        public string lastTrigger;
 
         /// <summary>The scene's clip events: after SetTrigger(trigger), method is sent to this object after time / speed.</summary>
         public void AddEventStandIn(string trigger, float time, string method)
@@ -22,7 +21,6 @@ namespace UnityEngine
 
         public void SetTrigger(string name)
         {
-            lastTrigger = name;
             if (!events.TryGetValue(name, out var l)) return;
             foreach (var e in l)
             {
@@ -31,8 +29,6 @@ namespace UnityEngine
             }
         }
         public void SetFloat(string name, float v) { floats[name] = v; }
-        public float GetFloat(string name) { return floats.TryGetValue(name, out var v) ? v : 0f; }
         public void SetBool(string name, bool v) { bools[name] = v; }
-        public void Play(string state) { lastTrigger = state; }
     }
 }

@@ -188,9 +188,8 @@ namespace UnityEngine
             }
             ForEachBehaviour("Update");
             RunInvokes();
-            RunCoroutines(false);
+            RunCoroutines();
             ForEachBehaviour("LateUpdate");
-            RunCoroutines(true);
             EndOfFrame();
         }
         /// <summary>Runs the game frame by frame for that many seconds of unscaled time.</summary>
@@ -333,10 +332,6 @@ namespace UnityEngine
         {
             invokes.RemoveAll(i => i.target == (object)mb && i.action == null && (method == null || i.method == method));
         }
-        internal static bool IsInvoking(MonoBehaviour mb, string method)
-        {
-            return invokes.Any(i => i.target == (object)mb && i.method == method);
-        }
         static void RunInvokes()
         {
             while (true)
@@ -353,37 +348,30 @@ namespace UnityEngine
         // ---- coroutines ----
         internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine)
         {
-            var co = new Coroutine { owner = mb, root = routine };
+            var co = new Coroutine { owner = mb };
             if (routine == null) { co.done = true; return co; }
             co.stack.Push(routine);
             coroutines.Add(co);
             Advance(co);
             return co;
         }
-        internal static void StopCoroutines(MonoBehaviour mb, IEnumerator routine)
-        {
-            foreach (var c in coroutines) if (c.owner == mb && (routine == null || c.root == routine)) c.done = true;
-        }
-        static bool Waiting(Coroutine co, bool endOfFrame)
+        static bool Waiting(Coroutine co)
         {
             switch (co.waitingOn)
             {
                 case null: return false;
-                case WaitForSeconds _: return Time.time + 1e-5f < co.resumeAt;
-                case WaitForEndOfFrame _: return !endOfFrame;
                 case Coroutine other: return !other.done;
                 case WWW w: return !w.isDone;
                 case CustomYieldInstruction cy: return cy.keepWaiting;
                 default: return false;
             }
         }
-        static void RunCoroutines(bool endOfFrame)
+        static void RunCoroutines()
         {
             foreach (var co in coroutines.ToArray())
             {
                 if (co.done || co.owner.destroyed) { co.done = true; continue; }
-                if (endOfFrame != co.waitingOn is WaitForEndOfFrame) continue;
-                if (Waiting(co, endOfFrame)) continue;
+                if (Waiting(co)) continue;
                 Advance(co);
             }
         }
@@ -403,7 +391,6 @@ namespace UnityEngine
                 var y = top.Current;
                 if (y is IEnumerator nested && !(y is CustomYieldInstruction)) { co.stack.Push(nested); continue; }
                 co.waitingOn = y;
-                if (y is WaitForSeconds ws) co.resumeAt = Time.time + ws.seconds;
                 return;
             }
             co.done = true;
