@@ -44,6 +44,7 @@ namespace UnityEngine
     public class CanvasGroup : Behaviour
     {
         public float alpha = 1f;
+        public bool interactable = true;
         public bool blocksRaycasts = true;
     }
 }
