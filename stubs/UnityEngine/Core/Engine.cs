@@ -355,17 +355,7 @@ namespace UnityEngine
             Advance(co);
             return co;
         }
-        static bool Waiting(Coroutine co)
-        {
-            switch (co.waitingOn)
-            {
-                case null: return false;
-                case Coroutine other: return !other.done;
-                case WWW w: return !w.isDone;
-                case CustomYieldInstruction cy: return cy.keepWaiting;
-                default: return false;
-            }
-        }
+        static bool Waiting(Coroutine co) => co.waitingOn is CustomYieldInstruction cy && cy.keepWaiting;
         static void RunCoroutines()
         {
             foreach (var co in coroutines.ToArray())
