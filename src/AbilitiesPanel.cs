@@ -69,6 +69,10 @@ public class AbilitiesPanel : MonoBehaviour {
 		asignadoStrength = 0;
 		asignadoVelicity = 0;
 		asignadoFocus = 0;
+		foreach (Button item in down)
+		{
+			item.interactable = false;
+		}
 	}
 
 	public void CargarHabilidades () 
@@ -242,7 +246,7 @@ public class AbilitiesPanel : MonoBehaviour {
 		else
 			uiAvisoPuntosParaGastar.SetActive (false);
 
-		foreach (Button item in down) 
+		foreach (Button item in down)
 		{
 			item.interactable = false;
 		}

@@ -100,7 +100,8 @@ public class BlancoCollision : MonoBehaviour
                 if (activo)
                 {
                     activo = false;
-                    tournamentManager.AgregarPuntos(20);
+                    if (tournamentManager)
+                        tournamentManager.AgregarPuntos(20);
                     muniecoScript.Desarmar();
                 }
                 else
@@ -111,7 +112,8 @@ public class BlancoCollision : MonoBehaviour
 
             if (tipo == Tipos.Globo)
             {
-                tournamentManager.AgregarPuntos(30);
+                if (tournamentManager)
+                    tournamentManager.AgregarPuntos(30);
                 globoScript.Desactivar();
             }
             if (tournamentManager)

@@ -74,6 +74,7 @@ public class ChallengeInviteEntry : MonoBehaviour
 		Texture2D tempPic = new Texture2D(25,25);
 
 		www.LoadImageIntoTexture(tempPic);
+		www.Dispose();
 		
 		Sprite image = Sprite.Create(tempPic,new Rect(0f,0f,tempPic.width,tempPic.height),new Vector2(0.5f,0.5f));
 		uiProfilePicture.sprite = image;

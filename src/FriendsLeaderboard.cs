@@ -25,10 +25,10 @@ public class FriendsLeaderboard : MonoBehaviour
 	private void Awake()
 	{
 		// A second board with the same name destroys itself, so the dictionary always points at
-		// the first one registered.
-		if(instance.ContainsKey(leaderboard_name) == false)
+		// the first live one registered; a destroyed board's entry is taken over.
+		if(instance.ContainsKey(leaderboard_name) == false || instance[leaderboard_name] == null)
 		{
-			instance.Add(leaderboard_name, this);
+			instance[leaderboard_name] = this;
 		}
 		else
 		{

@@ -145,7 +145,8 @@ public class GameController : MonoBehaviour
     {
         MPReceivedPanel.instance.GetChallengeInvites();
         MPFinishedPanel.instance.GetChallengeInvites();
-        FriendsLeaderboard.instance["leaderboard_challenge_friend"].GetLeaderboard();
+        if (FriendsLeaderboard.instance.ContainsKey("leaderboard_challenge_friend"))
+            FriendsLeaderboard.instance["leaderboard_challenge_friend"].GetLeaderboard();
     }
         
 

@@ -40,11 +40,11 @@ public class MPReceivedPanel : MonoBehaviour {
 						.Send (delegate(ListChallengeResponse response) {
 							foreach(ListChallengeResponse._Challenge _challenge in response.ChallengeInstances) {
 								Debug.Log("[ChallengeReceived] Challenge received.");
-								// The first challenge without player1Score ends the whole loop,
-								// not just that entry; later challenges are not listed.
+								// A challenge without player1Score is skipped; later challenges
+								// are still listed.
 								if(!_challenge.ScriptData.ContainsKey("player1Score"))
 								{
-									return;
+									continue;
 								}
 								/* assign required values */
 								RectTransform newGameObject = Instantiate(invitePrefab);

@@ -7,16 +7,21 @@ public class MaquinaTargetDown : MonoBehaviour {
 	public TargetMovible[] targetsMedio;
 	public TargetMovible[] targetsDificil;
 	public bool subidaProgramada;
+	bool activa;
 
 	void Activar(){
 		print("[Maquina] Activando");
+		activa = true;
 		BajarTargets();
 		ProgramarSubidaTarget();
 	}
 
 	void Desactivar(){
 		print("[Maquina] Desactivando");
+		activa = false;
 		BajarTargets();
+		CancelInvoke("ActivarTarget");
+		subidaProgramada = false;
 	}
 
 	void ActivarTarget(){
@@ -34,6 +39,10 @@ public class MaquinaTargetDown : MonoBehaviour {
 		
 	public void ProgramarSubidaTarget(){
 
+		// A deactivated machine raises no more targets, even when one of them goes down.
+		if(!activa){
+			return;
+		}
 
 		subidaProgramada = true;
 		// Only one target rises per call, 3.5 seconds later; another needs a new call to

@@ -46,7 +46,7 @@ public class MultiplayerAsyncChallenge {
 		CreateChallengeRequest request = new CreateChallengeRequest()
 			.SetChallengeShortCode("AMT_ASYNC_CHALLENGE")
 			.SetAccessType("PRIVATE")
-			.SetEndTime(System.DateTime.Today.AddDays(1))
+			.SetEndTime(System.DateTime.Now.AddDays(1))
 				.SetUsersToChallenge(friendsIds);
 
 		request.Send((response) => {

@@ -57,8 +57,9 @@ public class PlayerMovement : MonoBehaviour {
 
 
     void ConfigurarListaPaths() {
-        // With no children the player goes straight to the destination; children without the
-        // "Destino" tag leave the path list empty, which MoverHaciaPath then indexes.
+        // Paths left from an earlier destination are dropped. With no children, or none tagged
+        // "Destino", the player goes straight to the destination.
+        listaPaths.Clear();
         if (listaDestinos[indexDestino].childCount == 0) {
             irHaciaPath = false;
             return;
@@ -70,6 +71,10 @@ public class PlayerMovement : MonoBehaviour {
                 listaPaths.Add(listaDestinos[indexDestino].GetChild(i));
             }
 
+        }
+
+        if (listaPaths.Count == 0) {
+            irHaciaPath = false;
         }
 
 

@@ -150,7 +150,7 @@ public class Practice : MonoBehaviour {
 		};
 		Analytics.CustomEvent(eventName, eventValues);
 
-		// With no scene to unlock, a win shows no window at all.
+		// With no scene to unlock, a win shows the plain win window.
 		if (scene_to_unlock != string.Empty) {
 			if ( !ls.IsUnlocked) {
 				ls.IsUnlocked = true;
@@ -159,6 +159,8 @@ public class Practice : MonoBehaviour {
 			} else {
 				WindowWin ();
 			}
+		} else {
+			WindowWin ();
 		}
 	}
 

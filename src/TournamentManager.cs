@@ -79,11 +79,12 @@ public class TournamentManager : MonoBehaviour {
             uiTotalTime.text = timePlaying.ToString("0.00");
         }
 
+    }
 
+    void Update() {
         // This runs outside the isPlaying check, so Escape opens the exit prompt during the intro
-        // and results screens too.
+        // and results screens too. Every rendered frame, as the key press lasts one frame.
         PauseControl();
-
     }
 
     void PauseControl() {
@@ -207,6 +208,11 @@ public class TournamentManager : MonoBehaviour {
 
 
                     worldPositionStatus.text = "World Position Rank: #" + rank;
+
+                    // Only a round that the board now holds as the player's entry earns a reward; a
+                    // round that did not beat the player's best earns nothing for the rank held.
+                    if (score != this.score || time != (int)timePlaying)
+                        return;
 
                     // Rewards follow rank: 1st 15000 coins and trophy 1, 2nd 10000 and trophy 2,
                     // 3rd 8000 and trophy 3, 4th 5000, 5th 3000; any other rank gets nothing. Each

@@ -91,6 +91,9 @@ public class ChallengeTests
         int points = up.dificultad == TargetMovible.Dificultades.Facil ? 10 : up.dificultad == TargetMovible.Dificultades.Medio ? 30 : 100;
         Assert.Equal(points, Score(run));
         Assert.False(up.permitirHit);
+        // Once the time is up the machine rises no target, even one it had already scheduled.
+        run.Do("wait " + (Clock(run) + 6));
+        Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<TargetMovible>(), t => t.permitirHit);
         Finish(run, "challenge_01", points, 1);
     }
 

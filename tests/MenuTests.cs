@@ -196,6 +196,10 @@ public class MenuTests
         Assert.Equal("1", run.Text("AvisoPuntosParaGastar/Text"));
         Assert.Contains("Backend: SAVE_PLAYER_DATA", run.Log);
         Assert.Equal(0f, GameObject.Find("CanvasAbilities").GetComponent<CanvasGroup>().alpha);
+
+        // A point given and the panel closed unsaved: reopened, no down button takes one away.
+        run.Do("click ButtonAbilities\nclick Agility/Up\nclick CanvasAbilities/ButtonClose\nclick ButtonAbilities");
+        Assert.False(On("Agility/Down"));
         run.NoErrors();
     }
 

@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Facebook.Unity;
+using GameSparks.Api.Requests;
 using GameSparks.Core;
 using Host;
 using UnityEngine;
@@ -187,11 +189,16 @@ public class OnlineTests
     {
         Friends();
         int aliceScore = AliceChallengesBob(0);
+        // A newer challenge whose score never followed (alice's game stopped in between) is left out, not the end of the list.
+        Alice();
+        new CreateChallengeRequest().SetChallengeShortCode("AMT_ASYNC_CHALLENGE").SetUsersToChallenge(new List<string> { "player-2" }).Send(r => Assert.False(r.HasErrors));
 
         var b = Bob("\nwait 5.5");
         Assert.Contains("Backend: ChallengeIssuedMessage delivered to bob", b.Log);
         Assert.Equal("alice has issued a challenge! Find it on the Multiplayer menu.", b.Text("MessagesManager/Message"));
         Assert.Equal("alice has challenged you!", b.Text("ChallengeInviteEntry(Clone)/Name"));
+        // It ends a day after it was made, not at the next midnight.
+        Assert.True(DateTime.Parse(b.Text("ChallengeInviteEntry(Clone)/Ends")) > DateTime.Now.AddHours(23.5));
         b.Do("click ButtonAccept\nwait 0.1\nclick PlayButton\nwait 3");
         Assert.Equal(aliceScore.ToString(), b.Text("FriendScoreValue"));
         Assert.True(Play(b, aliceScore) > aliceScore);

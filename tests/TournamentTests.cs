@@ -100,6 +100,12 @@ public class TournamentTests
         var rows = GameObject.Find("PanelResults/Leaderboard/Entries").transform.Cast<Transform>()
             .Select(e => e.Find("rankValue").GetComponent<Text>().text + ":" + e.Find("scoreValue").GetComponent<Text>().text);
         Assert.Equal(new[] { "1:100", "2:87", "3:50" }, rows);
+
+        // A weaker round (no hits: each destination's time runs out) keeps rank 2 and pays no reward again.
+        run.Do("click ButtonMainMenu\nwait 0.5\nclick ButtonTournament\nclick PlayButton\nwait 0.5\nclick ButtonStart\nwait 120");
+        Assert.Equal("0", run.Text("PanelResults/FinalScore"));
+        Assert.Equal("World Position Rank: #2", run.Text("WorldPositionStatus"));
+        Assert.Equal(9500, Player.instance.Coins);
     }
 
     [Fact]

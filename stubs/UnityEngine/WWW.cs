@@ -18,5 +18,8 @@ namespace UnityEngine
 
         /// <summary>Leaves the texture unchanged: no image data is ever downloaded here.</summary>
         public void LoadImageIntoTexture(Texture2D tex) { }
+
+        /// <summary>Nothing to release: no request is ever made here.</summary>
+        public void Dispose() { }
     }
 }
