@@ -13,12 +13,11 @@ public class ArrowList
 
     // Util methods
     public static void Init(){
-        instance = new ArrowList();
-
-        if(instance._isInit){
+        if(instance != null && instance._isInit){
             UnityEngine.Debug.Log("[Arrow] Already initialized.");
             return;
         }
+        instance = new ArrowList();
 
         //Se crean las diferentes flechas del juego.
 

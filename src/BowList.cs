@@ -11,12 +11,11 @@ public class BowList
 
     // Util methods
     public static void Init(){
-        instance = new BowList();
-
-        if(instance._isInit){
+        if(instance != null && instance._isInit){
             UnityEngine.Debug.Log("[BowList] Already initialized.");
             return;
         }
+        instance = new BowList();
 
         //Se crean los diferentes arcos del juego.
 

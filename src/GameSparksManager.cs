@@ -199,14 +199,14 @@ public class GameSparksManager {
 				SimpleJSON.JSONNode inventoryData = SimpleJSON.JSON.Parse (inventoryDataString);
 
 				// Owned bows are cleared and rebuilt from the cloud list, so local-only bows are
-				// lost. Pro arrows are added to the current count instead of replacing it.
+				// lost. The cloud pro arrow count replaces the current one.
 				Inventory.BowsOwned.Clear();
 
 				for (int i=0; i < inventoryData ["_bowsOwned"].Count; i++){
 					Inventory.AddBow(BowList.Select(inventoryData ["_bowsOwned"][i]["_id"]));
 				}
 
-				Inventory.AddProArrows(inventoryData ["_proArrows"].AsInt);
+				Inventory.AddProArrows(inventoryData ["_proArrows"].AsInt - Inventory.CountProArrows());
 
 				Inventory.SaveData();
 
@@ -362,9 +362,8 @@ public class GameSparksManager {
             GSData propertyData = response.Property;
             GSData scriptData = response.ScriptData;
 
-            // GetBoolean(...).Value throws if the property or key is absent; the response's
-            // HasErrors is not checked.
-            if (propertyData.GetBoolean("tappx_android").Value) {
+            // A failed request or an absent property or key leaves the setting false.
+            if (!response.HasErrors && propertyData != null && propertyData.GetBoolean("tappx_android") == true) {
                 GameSettings.useTappx = true;
             } else {
                 GameSettings.useTappx = false;

@@ -15,7 +15,7 @@ public class Inventory
 
     public static bool IsInit{
         get{
-            return instance._isInit;
+            return instance != null && instance._isInit;
         }
         set{
             instance._isInit = value;
@@ -30,13 +30,12 @@ public class Inventory
 
     // Utility methods
     public static void Init (){
-        instance = new Inventory();
-
-        if(instance._isInit){
+        if(instance != null && instance._isInit){
             Debug.Log("[Inventory] Already initialized.");
             return;
         }
 
+        instance = new Inventory();
         instance.LoadData();
         instance._isInit = true;
     }
@@ -110,7 +109,7 @@ public class Inventory
         }
 
         BinaryFormatter bf = new BinaryFormatter();
-        FileStream file = File.Open(Application.persistentDataPath + "/" + GameController.instance.item_storage_filename, FileMode.Open);
+        using FileStream file = File.Open(Application.persistentDataPath + "/" + GameController.instance.item_storage_filename, FileMode.Open);
     
         Inventory _savedInventory = (Inventory) bf.Deserialize(file);
         instance._bowsOwned = _savedInventory._bowsOwned;

@@ -174,7 +174,7 @@ public class LanguageSystem : MonoBehaviour {
         
         foreach (var pair in dict_english)
         {
-            XML += ("<string name='" + pair.Key + "'>" + pair.Value + "</string>" + '\n');
+            XML += ("<string name='" + pair.Key + "'>" + System.Security.SecurityElement.Escape(pair.Value) + "</string>" + '\n');
         }
 
         print(XML);

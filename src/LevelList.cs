@@ -16,12 +16,11 @@ public class LevelList
     public List<Level> _levelList = new List<Level>();
     
     public static void Init(){
-        instance = new LevelList();
-
-        if(instance._isInit){
+        if(instance != null && instance._isInit){
             Debug.Log("[LevelList] Already initialized.");
             return;
         }
+        instance = new LevelList();
         
         // Inicia los niveles del juego.
         Level prac1 = new Level();
@@ -123,14 +122,16 @@ public class LevelList
         }
 
         BinaryFormatter bf = new BinaryFormatter();
-        FileStream file = File.Open(Application.persistentDataPath + "/" + GameController.instance.levels_filename, FileMode.Open);
+        using FileStream file = File.Open(Application.persistentDataPath + "/" + GameController.instance.levels_filename, FileMode.Open);
 
        
         instance._levelList = (List<Level>) bf.Deserialize(file);
 
         file.Close();
 
-        //Avoid problem if a data are differents
+        //Avoid problem if a data are differents: saved levels are matched to the built-in ones by Id
+        //(a built-in level missing from the file is added), so both lists line up below
+        instance._levelList = _levelListOriginal.ConvertAll(original => Select(original.Id) ?? original);
         for(int i = 0; i < _levelList.Count; i++){
             _levelList[i].Description = _levelListOriginal[i].Description;
             _levelList[i].ScoreToWin = _levelListOriginal[i].ScoreToWin;

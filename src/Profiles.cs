@@ -15,13 +15,12 @@ public class Profiles
     public List<Player> _profilesList = new List<Player>();
     
     public static void Init(){
-        instance = new Profiles();
-
-        if(instance._isInit){
+        if(instance != null && instance._isInit){
             Debug.Log("[Profiles] Already initialized.");
             return;
         }
         else{
+            instance = new Profiles();
             Debug.Log("[Profiles] Init correct.");
             instance._isInit = true;
             instance.LoadProfiles();
@@ -89,7 +88,7 @@ public class Profiles
         }
 
         BinaryFormatter bf = new BinaryFormatter();
-        FileStream file = File.Open(Application.persistentDataPath + "/" + GameController.instance.player_filename, FileMode.Open);
+        using FileStream file = File.Open(Application.persistentDataPath + "/" + GameController.instance.player_filename, FileMode.Open);
         instance._profilesList = (List<Player>) bf.Deserialize(file);
         file.Close();
 

@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
 using Host;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -33,6 +35,17 @@ public class MenuTests
         Assert.Contains("[Profiles] Perfil actual cargado: Guest (player-1)", again.Log);
         Assert.Contains("[Inventory] Item storage data loaded", again.Log);
         again.NoErrors();
+
+        // A second Init keeps what is not saved yet; a levels file with fewer levels gains the new ones.
+        Inventory.AddProArrows(3);
+        Inventory.Init();
+        Assert.Equal(3, Inventory.CountProArrows());
+        LevelList.Select("practice_01").BestScore = 77;
+        using (var f = File.Create(Path.Combine(run.DataPath, "levels.amt")))
+            new BinaryFormatter().Serialize(f, new List<Level> { LevelList.Select("practice_01") });
+        new GameRun(dataPath: run.DataPath).NoErrors();
+        Assert.Equal(77, LevelList.Select("practice_01").BestScore);
+        Assert.NotNull(LevelList.Select("challenge_03"));
     }
 
     [Fact]

@@ -134,6 +134,7 @@ public class OnlineTests
         LevelList.Select("practice_02").IsUnlocked = true;
         LevelList.Select("practice_01").BestScore = 95;
         Inventory.AddBow(BowList.Select("amt_escuela"));
+        Inventory.AddProArrows(5);
         a.Do("click ButtonAbilities\nclick Agility/Up\nclick ButtonSave\nwait 0.5\nclick ButtonSettings\nclick ButtonClearData");
         Assert.Contains("Backend: SAVE_PLAYER_DATA by Guest EXP=420 COINS=1500", a.Log);
         Assert.Equal(0, Player.instance.Exp);
@@ -144,7 +145,9 @@ public class OnlineTests
         Assert.True(GameSettings.useTappx);
         Assert.Equal("Load Cloud", a.Text("ModalPanel/ButtonYes/Text"));
         Assert.Equal("Overwrite Cloud", a.Text("ModalPanel/ButtonNo/Text"));
+        Inventory.AddProArrows(2); // held locally: the cloud count replaces it
         a.Do("click ButtonYes\nwait 0.5").NoErrors();
+        Assert.Equal(5, Inventory.CountProArrows());
         p = Player.instance;
         Assert.Equal((420, 1500, 1, "unlocked"), (p.Exp, p.Coins, p.Agility, p.Trophy_2));
         Assert.True(LevelList.Select("practice_02").IsUnlocked);
