@@ -246,11 +246,6 @@ public class AbilitiesPanel : MonoBehaviour {
 		else
 			uiAvisoPuntosParaGastar.SetActive (false);
 
-		foreach (Button item in down)
-		{
-			item.interactable = false;
-		}
-
 		// Profile and online progress are saved only when the point total differs from the value
 		// captured in Activar; otherwise the panel just closes.
 		if (Player.instance.PuntosParaGastar == startPuntosParaGastar) 
