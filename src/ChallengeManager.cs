@@ -52,12 +52,12 @@ public class Challenge : MonoBehaviour {
 	void Awake () {
 		
 		modalPanel = ModalPanel.instance;
-		uiPuntosFX = GameObject.Find ("PointFX").GetComponent<Text>() as Text;
-		uiTiempo = GameObject.Find ("TimeValue").GetComponent<Text>() as Text;
-		uiScore = GameObject.Find ("ScoreValue").GetComponent<Text>() as Text;
-		uiFriendScore = GameObject.Find ("FriendScoreValue").GetComponent<Text>() as Text;
+		uiPuntosFX = GameObject.Find ("PointFX").GetComponent<Text>();
+		uiTiempo = GameObject.Find ("TimeValue").GetComponent<Text>();
+		uiScore = GameObject.Find ("ScoreValue").GetComponent<Text>();
+		uiFriendScore = GameObject.Find ("FriendScoreValue").GetComponent<Text>();
 		animPuntosFX = uiPuntosFX.gameObject.GetComponent<Animator>();
-		animHightScore = GameObject.Find ("AdviceHighScore").GetComponent<Animator>() as Animator;
+		animHightScore = GameObject.Find ("AdviceHighScore").GetComponent<Animator>();
 		panelResultados = GameObject.Find ("ChallengeManager/Canvas/PanelResultados");
 		panelResultadosMP = GameObject.Find ("ChallengeManager/Canvas/PanelResultadosMP");
 		jugador =  GameObject.Find("Jugador/Jugador").transform;

@@ -18,7 +18,7 @@ public class Jugador : MonoBehaviour
         //Instanciamos el Arco del jugador
         if (Player.instance.SelectedBow == null)                         //Instanciar si es usuario nuevo (No tiene un arco seleccionado)
         {
-            GameObject bow = Instantiate(bows[0]) as GameObject;       //Instanciar el primer arco de la lista
+            GameObject bow = Instantiate(bows[0]);       //Instanciar el primer arco de la lista
             bow.transform.SetParent(jugadorContenedorArco);             //Asignar el nuevo objeto creado instanciado como hijo de Jugador
             bow.transform.localPosition = new Vector3(0, 0, 0);
             bow.transform.localEulerAngles = new Vector3(0, 0, 0);
@@ -32,7 +32,7 @@ public class Jugador : MonoBehaviour
             {
                 if (bow.GetComponent<Arco>().id == Player.instance.SelectedBow.Id)
                 {
-                    GameObject selectBow = Instantiate(bow) as GameObject;
+                    GameObject selectBow = Instantiate(bow);
                     selectBow.transform.SetParent(jugadorContenedorArco); //Lo instanciamos dependiendo de la referencia nacida de recorrer la lista de BOWS
                     selectBow.transform.localPosition = new Vector3(0, 0, 0);
                     selectBow.transform.localEulerAngles = new Vector3(0, 0, 0);

@@ -23,7 +23,7 @@ public class Lanzador : MonoBehaviour {
 		int fuerza =  Random.Range(13, 18);
 
 		Transform spawnPoint = spawnPoints[random];
-		Transform botella = Instantiate(botellaPrefab, spawnPoint.position, spawnPoint.rotation) as Transform;
+		Transform botella = Instantiate(botellaPrefab, spawnPoint.position, spawnPoint.rotation);
 		botella.localScale = new Vector3(0.8f,0.8f,0.8f);
 		botella.GetComponent<Rigidbody>().AddForce(spawnPoint.forward * fuerza, ForceMode.Impulse);
 		botella.GetComponent<Rigidbody>().AddTorque(new Vector3(Random.Range(-10,10),Random.Range(-10,10),Random.Range(-10,10)));

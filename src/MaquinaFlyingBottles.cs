@@ -35,7 +35,7 @@ public class MaquinaFlyingBottles : MonoBehaviour
 
         Transform oPercha = spawnPoints[perchaID];
         
-        Transform tShoe = (Transform)Instantiate(botellaPrefab, oPercha.position, oPercha.rotation);
+        Transform tShoe = Instantiate(botellaPrefab, oPercha.position, oPercha.rotation);
 
         tShoe.GetComponent<Rigidbody>().AddForce(oPercha.forward * fuerza, ForceMode.Impulse);
         tShoe.GetComponent<Rigidbody>().AddTorque(new Vector3(Random.Range(-10, 10), Random.Range(-10, 10), Random.Range(-10, 10)));

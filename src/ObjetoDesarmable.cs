@@ -21,7 +21,7 @@ public class ObjetoDesarmable : MonoBehaviour {
             targetScoreManager = GameObject.Find("ChallengeManager").transform;
         }
         if (SceneManager.GetActiveScene().name == "Torneo") {
-            tournamentScript = FindObjectOfType<TournamentManager>().GetComponent<TournamentManager>();
+            tournamentScript = FindObjectOfType<TournamentManager>();
         }
     }
 

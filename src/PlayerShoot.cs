@@ -191,11 +191,11 @@ public class PlayerShoot : MonoBehaviour {
 
         // Only "free" and "pro" arrow types exist; any other type leaves flecha null.
         if (nextArrowType == "free") {
-            flecha = Instantiate(prefab_flecha_free, arco.spawnFlecha.position, arco.spawnFlecha.rotation) as Transform;
+            flecha = Instantiate(prefab_flecha_free, arco.spawnFlecha.position, arco.spawnFlecha.rotation);
         }
 
         if (nextArrowType == "pro") {
-            flecha = Instantiate(prefab_flecha_pro, arco.spawnFlecha.position, arco.spawnFlecha.rotation) as Transform;
+            flecha = Instantiate(prefab_flecha_pro, arco.spawnFlecha.position, arco.spawnFlecha.rotation);
         }
 
 		flecha.name = "flecha";

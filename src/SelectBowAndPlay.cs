@@ -86,7 +86,7 @@ public class SelectBowAndPlay : MonoBehaviour {
 		if (Inventory.IsBowOwned(arcosPrefab[indexArco].GetComponent<Arco>().id)) {
 
 			GameObject newArcoPreview =
-		Instantiate (arcosPrefab [indexArco], arcoContainer.position, arcoContainer.rotation) as GameObject;
+		Instantiate (arcosPrefab [indexArco], arcoContainer.position, arcoContainer.rotation);
 			newArcoPreview.transform.SetParent (arcoContainer);
 			newArcoPreview.transform.localScale = new Vector3 (1, 1, 1);
 

@@ -110,7 +110,7 @@ public class ShopManager : MonoBehaviour {
 		if (flechaContainer.childCount > 0){
 			Destroy(flechaContainer.GetChild(0).gameObject);
 		}
-		var arrow = Instantiate(flechaPrefab[indexFlecha], flechaContainer.position, flechaContainer.rotation) as GameObject;
+		var arrow = Instantiate(flechaPrefab[indexFlecha], flechaContainer.position, flechaContainer.rotation);
 		arrow.transform.SetParent(flechaContainer);
 		arrow.transform.localScale = new Vector3(1,1,1);
 
@@ -124,7 +124,7 @@ public class ShopManager : MonoBehaviour {
 		if (arcoContainer.childCount > 0){
 			Destroy(arcoContainer.GetChild(0).gameObject);
 		}
-		var bow = Instantiate(arcosPrefab[indexArco], arcoContainer.position, arcoContainer.rotation) as GameObject;
+		var bow = Instantiate(arcosPrefab[indexArco], arcoContainer.position, arcoContainer.rotation);
 		bow.transform.SetParent(arcoContainer);
 		bow.transform.localScale = new Vector3(1,1,1);
 

@@ -18,7 +18,7 @@ public class SpawnBirds : MonoBehaviour {
 
 	void Spawn ()
 	{
-		Transform crow = Instantiate(birdPrefab, transform.position, transform.rotation) as Transform;
+		Transform crow = Instantiate(birdPrefab, transform.position, transform.rotation);
 		crow.name = "Bird";
 		crow.SetParent(transform);
 
