@@ -110,8 +110,7 @@ public class LanguageSystem : MonoBehaviour {
 
 	public static string GetTrad (string string_id, bool toUpper=false)
 	{
-		string txt = string.Empty;
-		txt = dict_lang[string_id].ToString();
+		string txt = dict_lang[string_id];
 		if (toUpper)
 			txt = txt.ToUpper();
 		return txt;

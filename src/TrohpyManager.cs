@@ -21,26 +21,17 @@ public class TrohpyManager : MonoBehaviour
 	{
 		if (Player.instance.Trophy_1 == "unlocked") 
 		{
-			Color tempColor = trohpy_1.color;
-			tempColor.a = 1f;
-			tempColor = Color.white;
-			trohpy_1.color = tempColor;
+			trohpy_1.color = Color.white;
 		}
 
 		if (Player.instance.Trophy_2 == "unlocked") 
 		{
-			Color tempColor = trohpy_2.color;
-			tempColor.a = 1f;
-			tempColor = Color.white;
-			trohpy_2.color = tempColor;
+			trohpy_2.color = Color.white;
 		}
 
 		if (Player.instance.Trophy_3 == "unlocked") 
 		{
-			Color tempColor = trohpy_3.color;
-			tempColor.a = 1f;
-			tempColor = Color.white;
-			trohpy_3.color = tempColor;
+			trohpy_3.color = Color.white;
 		}
 	}
 }
