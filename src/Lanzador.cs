@@ -18,21 +18,21 @@ public class Lanzador : MonoBehaviour {
 	}
 	void Lanzar(){
 
-		int random =  Random.Range(0, spawnPoints.Length);
+		int spawnIndex =  Random.Range(0, spawnPoints.Length);
 		// Integer Range excludes its upper bound, so force is 13 to 17.
 		int fuerza =  Random.Range(13, 18);
 
-		Transform spawnPoint = spawnPoints[random];
+		Transform spawnPoint = spawnPoints[spawnIndex];
 		Transform botella = Instantiate(botellaPrefab, spawnPoint.position, spawnPoint.rotation);
 		botella.localScale = new Vector3(0.8f,0.8f,0.8f);
 		botella.GetComponent<Rigidbody>().AddForce(spawnPoint.forward * fuerza, ForceMode.Impulse);
 		botella.GetComponent<Rigidbody>().AddTorque(new Vector3(Random.Range(-10,10),Random.Range(-10,10),Random.Range(-10,10)));
 
 		// Only the first two spawn points change the stereo pan; others keep the last pan used.
-		if(random == 0){
+		if(spawnIndex == 0){
 			audioS.panStereo = -0.5f;
 		}
-		if(random == 1){
+		if(spawnIndex == 1){
 			audioS.panStereo = 0.5f;
 		}
 		audioS.PlayOneShot(audioLanzar);

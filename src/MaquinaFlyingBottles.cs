@@ -29,22 +29,22 @@ public class MaquinaFlyingBottles : MonoBehaviour
     void Lanzar()
     {
         // Needs at least one spawn point.
-        int perchaID = Random.Range(0, spawnPoints.Length);
+        int spawnIndex = Random.Range(0, spawnPoints.Length);
         // Integer Range excludes the maximum, so the impulse is 10 to 14.
         int fuerza = Random.Range(10, 15);
 
-        Transform oPercha = spawnPoints[perchaID];
+        Transform spawnPoint = spawnPoints[spawnIndex];
         
-        Transform tShoe = Instantiate(botellaPrefab, oPercha.position, oPercha.rotation);
+        Transform botella = Instantiate(botellaPrefab, spawnPoint.position, spawnPoint.rotation);
 
-        tShoe.GetComponent<Rigidbody>().AddForce(oPercha.forward * fuerza, ForceMode.Impulse);
-        tShoe.GetComponent<Rigidbody>().AddTorque(new Vector3(Random.Range(-10, 10), Random.Range(-10, 10), Random.Range(-10, 10)));
+        botella.GetComponent<Rigidbody>().AddForce(spawnPoint.forward * fuerza, ForceMode.Impulse);
+        botella.GetComponent<Rigidbody>().AddTorque(new Vector3(Random.Range(-10, 10), Random.Range(-10, 10), Random.Range(-10, 10)));
 
         // Only points 0 and 1 set the pan; other points keep the previous pan.
-        if (perchaID == 0)
+        if (spawnIndex == 0)
             audioS.panStereo = -0.5f;
 
-        if (perchaID == 1)
+        if (spawnIndex == 1)
             audioS.panStereo = 0.5f;
 
         audioS.PlayOneShot(audioLanzar);
