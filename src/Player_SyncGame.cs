@@ -68,14 +68,14 @@ public class Player_SyncGame : NetworkBehaviour
 				RpcAvisarPuntajeAlClient (puntajeTotal);
 			} else {
 				scoreOwn.text = puntajeTotal.ToString ();
-				CmdAvisarPunatjeAlServer (puntajeTotal);
+				CmdAvisarPuntajeAlServer (puntajeTotal);
 			}
 
 		}
 	}
 
 	[Command]
-	void CmdAvisarPunatjeAlServer(int _puntajeTotal){
+	void CmdAvisarPuntajeAlServer(int _puntajeTotal){
 		if (isLocalPlayer) {
 			return;
 		}

@@ -31,7 +31,7 @@ public class Player_SyncScores : NetworkBehaviour {
 			} else {
 				//El tipo que lanzó la flecha Es el Cliente, da el punto al Servidor.
 				scoreOwn.text = puntajeTotal.ToString ();
-				CmdAvisarPunatjeAlServer (puntajeTotal);
+				CmdAvisarPuntajeAlServer (puntajeTotal);
 			}
 		}
 
@@ -39,7 +39,7 @@ public class Player_SyncScores : NetworkBehaviour {
 	}
 
 	[Command]
-	void CmdAvisarPunatjeAlServer(int _puntajeTotal){
+	void CmdAvisarPuntajeAlServer(int _puntajeTotal){
 
 		if (isLocalPlayer) {
 			return;

@@ -17,18 +17,18 @@ public class Player_SyncShoot : NetworkBehaviour {
 
 		if (isServer) {
 			//El jugador que lanzó la flecha es el Server
-			RpcDestroyFlechaEnCliente(fuerza,direccion);
+			RpcDispararFlechaEnCliente(fuerza,direccion);
 		} 
 		else 
 		{
 			//El jugador que lanzó la flecha es el Cliente
-			CmdDestroyFlechaEnServer(fuerza,direccion);
+			CmdDispararFlechaEnServer(fuerza,direccion);
 		}
 
 	}
 
 	[Command]
-	void CmdDestroyFlechaEnServer(float fuerza, Vector3 direccion){
+	void CmdDispararFlechaEnServer(float fuerza, Vector3 direccion){
 
 		if (isLocalPlayer) {
 			return;
@@ -38,20 +38,20 @@ public class Player_SyncShoot : NetworkBehaviour {
 
 		myFlecha.tag = "FlechaClient";
 
-		Rigidbody ridigflecha = myFlecha.GetComponent<Rigidbody>();
+		Rigidbody flechaRB = myFlecha.GetComponent<Rigidbody>();
 
 		// Unparent before adding the impulse so the arrow flies on its own instead of moving with
 		// the player.
 		myFlecha.SetParent (null);
-		ridigflecha.useGravity = true;
-		ridigflecha.AddForce(direccion * fuerza, ForceMode.Impulse);
+		flechaRB.useGravity = true;
+		flechaRB.AddForce(direccion * fuerza, ForceMode.Impulse);
 
-		ridigflecha.transform.GetComponent<Flecha> ().OnDisparo ();
+		flechaRB.transform.GetComponent<Flecha> ().OnDisparo ();
 
 	}
 
 	[ClientRpc]
-	void RpcDestroyFlechaEnCliente(float fuerza, Vector3 direccion){
+	void RpcDispararFlechaEnCliente(float fuerza, Vector3 direccion){
 
 		if (isLocalPlayer) {
 			return;
@@ -61,13 +61,13 @@ public class Player_SyncShoot : NetworkBehaviour {
 
 		myFlecha.tag = "FlechaServer";
 
-		Rigidbody ridigflecha = myFlecha.GetComponent<Rigidbody>();
+		Rigidbody flechaRB = myFlecha.GetComponent<Rigidbody>();
 
 		myFlecha.SetParent (null);
-		ridigflecha.useGravity = true;
-		ridigflecha.AddForce(direccion * fuerza, ForceMode.Impulse);
+		flechaRB.useGravity = true;
+		flechaRB.AddForce(direccion * fuerza, ForceMode.Impulse);
 
-		ridigflecha.transform.GetComponent<Flecha> ().OnDisparo ();
+		flechaRB.transform.GetComponent<Flecha> ().OnDisparo ();
 
 	}
 
