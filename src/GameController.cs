@@ -144,7 +144,7 @@ public class GameController : MonoBehaviour
     public void ActualizarMP()
     {
         MPReceivedPanel.instance.GetChallengeInvites();
-        MPFinishedPanel.instance.GetChallengeInvites();
+        MPFinishedPanel.instance.GetChallengesFinished();
         if (FriendsLeaderboard.instance.ContainsKey("leaderboard_challenge_friend"))
             FriendsLeaderboard.instance["leaderboard_challenge_friend"].GetLeaderboard();
     }

@@ -21,11 +21,11 @@ public class MPFinishedPanel : MonoBehaviour
 	{
 		instance = this;
 		if (GameSparks.Core.GS.Authenticated) {
-			GetChallengeInvites();
+			GetChallengesFinished();
 		} 
 	}
 	
-	public void GetChallengeInvites()
+	public void GetChallengesFinished()
 	{
 		for(int i = 0; i<gamesFinished.Count;i++)
 		{
