@@ -29,7 +29,7 @@ public class AbilitiesPanel : MonoBehaviour {
 
 	int asignadoAgility;
 	int asignadoStrength;
-	int asignadoVelicity;
+	int asignadoVelocity;
 	int asignadoFocus;
 
 	public GameObject uiAvisoPuntosParaGastar;
@@ -67,7 +67,7 @@ public class AbilitiesPanel : MonoBehaviour {
 		puntosAsignados = 0;
 		asignadoAgility = 0;
 		asignadoStrength = 0;
-		asignadoVelicity = 0;
+		asignadoVelocity = 0;
 		asignadoFocus = 0;
 		foreach (Button item in down)
 		{
@@ -130,9 +130,9 @@ public class AbilitiesPanel : MonoBehaviour {
 
 		if (button.transform.parent.name == "Velocity") 
 		{
-			asignadoVelicity++;
-			uiVelocity.text = (startVelocity + asignadoVelicity).ToString ();
-			if (asignadoVelicity > 0)
+			asignadoVelocity++;
+			uiVelocity.text = (startVelocity + asignadoVelocity).ToString ();
+			if (asignadoVelocity > 0)
 				down [2].interactable = true;
 			else
 				down [2].interactable = false;
@@ -180,9 +180,9 @@ public class AbilitiesPanel : MonoBehaviour {
 
 		if (button.transform.parent.name == "Velocity") 
 		{
-			asignadoVelicity--;
-			uiVelocity.text = (startVelocity + asignadoVelicity).ToString ();
-			if (asignadoVelicity > 0)
+			asignadoVelocity--;
+			uiVelocity.text = (startVelocity + asignadoVelocity).ToString ();
+			if (asignadoVelocity > 0)
 				down [2].interactable = true;
 			else
 				down [2].interactable = false;

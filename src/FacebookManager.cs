@@ -55,11 +55,11 @@ public class FacebookManager : MonoBehaviour {
 		// Checks FB.IsLoggedIn rather than the result object, so any existing session counts as a
 		// successful login.
 		if (FB.IsLoggedIn) {
-			Facebook.Unity.AccessToken accesToken = result.AccessToken;
+			Facebook.Unity.AccessToken accessToken = result.AccessToken;
 
-			Debug.Log ("[Facebook] Logged in. Auth token " + accesToken.UserId);
+			Debug.Log ("[Facebook] Logged in. Auth token " + accessToken.UserId);
 			
-			GameSparksManager.LoginWithFacebook (accesToken, false);
+			GameSparksManager.LoginWithFacebook (accessToken, false);
 
 			GameController.instance.buttonInviteFBFriends.SetActive(true);
 			GameController.instance.buttonLoginFacebook.SetActive(false);

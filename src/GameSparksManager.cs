@@ -23,7 +23,7 @@ public class GameSparksManager {
 	static System.Action<LogEventResponse> onLogEventLoadPlayerDataInMenuCallback;
 	static System.Action<ChangeUserDetailsResponse> onLogEventChangeUserDisplayCallback;
 	static System.Action<LogEventResponse> onLogEventDeleteDataCallback;
-	static System.Action<GetPropertyResponse> onChangeUserDetailsCallback;
+	static System.Action<GetPropertyResponse> onGetPropertyCallback;
 
 	public static void LoginWithDeviceId() {
 		Debug.Log("[GameSparksManager] Authenticating with device id...");

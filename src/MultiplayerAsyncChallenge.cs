@@ -64,12 +64,12 @@ public class MultiplayerAsyncChallenge {
 		});
 	}
 
-	public static void SendScoresToChallenge(string challangeId, int score) {
+	public static void SendScoresToChallenge(string challengeInstanceId, int score) {
 		//player 2
 		if (playerNumber == PlayerNumber.Two) {
 			new LogChallengeEventRequest()
 				.SetEventKey("SetScoreAndCalculateOutcome")
-				.SetEventAttribute("challengeInstanceId", challangeId)
+				.SetEventAttribute("challengeInstanceId", challengeInstanceId)
 				.SetEventAttribute("score", score)
 				.Send((response) => {
 				if (!response.HasErrors) {
@@ -83,7 +83,7 @@ public class MultiplayerAsyncChallenge {
 		} else {
 			new LogEventRequest()
 				.SetEventKey ("SetScoreOnChallenge")
-				.SetEventAttribute ("challengeInstanceId", challangeId)
+				.SetEventAttribute ("challengeInstanceId", challengeInstanceId)
 				.SetEventAttribute ("score", score)
 				.Send ((response) => {
 					if (!response.HasErrors) {
